@@ -246,11 +246,11 @@ namespace ZenreLia
                     }
                     catch (FileNotFoundException e)
                     {
-                        ZenreLia.SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
+                        SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
                     }
                     catch (Exception e)
                     {
-                        ZenreLia.SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
+                        SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
                     }
                 }
 
@@ -365,7 +365,7 @@ namespace ZenreLia
                             {
                                 // A failure while writing the content is logged and the next
                                 // attempt rewrites the file from scratch.
-                                ZenreLia.SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
+                                SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
                             }
                         }
                     }
@@ -378,7 +378,7 @@ namespace ZenreLia
                         }
                         else
                         {
-                            ZenreLia.SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
+                            SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
                         }
                     }
                 }

@@ -1,12 +1,9 @@
 using System.ServiceProcess;
 using ZenreLia.SysLogger;
-using LibSche;
-using LibSetting;
-using LibWcfSv;
+using static ZenreLia.LibSche;
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using ZenreLia.LibSetting;
 
 namespace ZenreLia
 {
@@ -240,7 +237,7 @@ namespace ZenreLia
 			}
 			catch (Exception ex)
 			{
-				ZenreLia.SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + ex.Message);
+				SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + ex.Message);
 				bRet = false;
 			}
 			return bRet;
@@ -306,7 +303,7 @@ namespace ZenreLia
                 }
                 catch (Exception ex)
                 {
-                    ZenreLia.SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + ex.Message);
+                    SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + ex.Message);
                 }
                 finally
                 {

@@ -125,13 +125,13 @@ namespace ZenreLia
                     }
                     catch (Exception e)
                     {
-                        ZenreLia.SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
+                        SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
                     }
                 }
             }
             catch (FileNotFoundException e)
             {
-                ZenreLia.SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
+                SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
             }
 
             return bResult;
@@ -187,7 +187,7 @@ namespace ZenreLia
                         {
                             // A failure while writing the content is logged but not retried; the
                             // loop goes on and reopens the file.
-                            ZenreLia.SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
+                            SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
                         }
                     }
                 }
@@ -200,7 +200,7 @@ namespace ZenreLia
                     }
                     else
                     {
-                        ZenreLia.SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
+                        SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
                     }
                 }
             }
@@ -301,7 +301,7 @@ namespace ZenreLia
                             {
                                 // A bad line is logged and skipped; reading goes on with the next
                                 // line.
-                                ZenreLia.SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
+                                SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
                             }
                         }
                     }
@@ -313,7 +313,7 @@ namespace ZenreLia
             }
             catch (FileNotFoundException e)
             {
-                ZenreLia.SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
+                SysLogger.LibLog.logger.Info(Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "__" + e.Message);
             }
 
             return bResult;

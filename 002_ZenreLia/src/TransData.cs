@@ -396,7 +396,8 @@ namespace ZenreLia
 							m_tcpListener.Stop();
 						}
 
-						int nSvrPort = Content.m_inst.m_confData.m_nSvrPort;
+						// サーバはクライアントポートへ送信するので、クライアントポートで受信する
+						int nSvrPort = Content.m_inst.m_confData.m_nCltPort;
 						m_tcpListener = new TcpListener(IPAddress.Any, nSvrPort); // すべて受信対象にする
 						if (m_tcpListener != null)
 						{

@@ -7,11 +7,9 @@ using System.Data.SQLite;
 
 using IxvoDor.SysLogger;
 
-using IxvoDor.Http;
 
 using IxvoDor.Properties;
 
-using IxvoDor.Sqlite;
 
 namespace IxvoDor
 {

@@ -1214,7 +1214,7 @@ namespace IxvoDor
                 if (usageList.Count > 0)
                 {
                     UsagetimeMonthData todayUsageData = usageList[0];
-                    todayUsageData.m_strLastTime = selectItem["UsageTime"];
+                    todayUsageData.m_strLastTime = selectItem["UsageTimeValue"];
 
                     //稼働日数更新
                     if (todayDate.ToString("yyyy-MM-dd").CompareTo(todayUsageData.m_sLastDay) > 0)
@@ -1225,7 +1225,7 @@ namespace IxvoDor
 
                     //稼働時間更新
                     todayUsageData.m_nWorkingTime = nWorkingTime;
-                    todayUsageData.m_strBri = selectItem["Bri"];
+                    todayUsageData.m_strBri = selectItem["BriValue"];
 
                     //DB更新
                     LibDb.execUpdateUsageTimeTbl(todayUsageData);
@@ -1236,10 +1236,10 @@ namespace IxvoDor
                     UsagetimeMonthData todayUsageData = new UsagetimeMonthData(todayDate);
 
                     todayUsageData.m_strMonID = selectItem["MonId"];
-                    todayUsageData.m_strStartTime = selectItem["UsageTime"];
+                    todayUsageData.m_strStartTime = selectItem["UsageTimeValue"];
                     todayUsageData.m_strLastTime = todayUsageData.m_strStartTime;
                     todayUsageData.m_nWorkingTime = nWorkingTime;
-                    todayUsageData.m_strBri = selectItem["Bri"];
+                    todayUsageData.m_strBri = selectItem["BriValue"];
 
                     //DB登録
                     LibDb.execInsertUsgeTimeTbl(ref todayUsageData);
