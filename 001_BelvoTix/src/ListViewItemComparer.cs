@@ -149,10 +149,10 @@ namespace BelvoTix
                     LibSche.Day dayDecodeEx = LibSche.Day.Everyday;
                     // If either day text fails to convert, result stays 0 and the two items count
                     // as equal. Otherwise the order follows the numeric values of LibSche.Day.
-                    if (LibSche.convDayStrCtm2Enum(dayEx, out dayDecodeEx))
+                    if (LibSche.convDayStrCtm2Enum(dayEx, ref dayDecodeEx))
                     {
                         LibSche.Day dayDecodeEy = LibSche.Day.Everyday;
-                        if(LibSche.convDayStrCtm2Enum(dayEy, out dayDecodeEy))
+                        if(LibSche.convDayStrCtm2Enum(dayEy, ref dayDecodeEy))
                         {
                             result = (int)dayDecodeEx - (int)dayDecodeEy;
                         }

@@ -56,7 +56,7 @@ namespace ZenreLia
             Process proc = null;
             try
             {
-                string strExe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, STR_MONITOR_EXE);
+                string strExe = Path.Combine(Path.GetDirectoryName(typeof(OpeMonProc).Assembly.Location), STR_MONITOR_EXE);
                 ProcessStartInfo psi = new ProcessStartInfo(strExe);
                 psi.UseShellExecute = false;
                 psi.CreateNoWindow = true;

@@ -1,0 +1,36 @@
+#!/bin/bash
+# Builds the three programs, the stand-ins and the tests, then runs every test assembly under
+# Mono on an X display, each on a scratch copy of the programs' data folders. Prints the closing
+# line "N passed, N failed" and exits non-zero when the build or a test fails.
+set -u
+cd "$(dirname "$0")/.."
+OUT=out/test-results
+rm -rf "$OUT"; mkdir -p "$OUT"
+if ! dotnet build All.slnx -c Release -nologo -v q; then
+    echo "build failed"; echo "0 passed, 1 failed"; exit 1
+fi
+RUNNER=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+if [ -z "${DISPLAY:-}" ]; then
+    Xvfb :99 -screen 0 1280x1024x24 >/dev/null 2>&1 & XVFB=$!
+    export DISPLAY=:99; sleep 1
+fi
+export MONO_IOMAP=all
+mkdir -p /usr/share/MonitorManagement
+status=0
+for dll in tests/*/bin/Release/net48/*.Tests.dll; do
+    name=$(basename "$dll" .dll)
+    # the data folders are a scratch tmpfs for the tests, so an installation's files stay as they are
+    unshare --mount --uts sh -c "mount -t tmpfs none /usr/share/MonitorManagement && mount --bind '$PWD/scripts/hosts' /etc/hosts && hostname pc1 && \
+        mono '$RUNNER' '$dll' -noshadow -parallel none -xml '$OUT/$name.xml'" || status=1
+done
+[ -n "${XVFB:-}" ] && kill $XVFB
+python3 - "$OUT" <<'PY'
+import glob, sys, xml.etree.ElementTree as ET
+p = f = 0
+for x in glob.glob(sys.argv[1] + '/*.xml'):
+    for a in ET.parse(x).getroot().iter('assembly'):
+        p += int(a.get('passed', 0)); f += int(a.get('failed', 0)) + int(a.get('errors', 0) or 0)
+print(f'{p} passed, {f} failed')
+sys.exit(1 if f else 0)
+PY
+[ $? -eq 0 ] && [ $status -eq 0 ]
