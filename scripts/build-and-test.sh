@@ -19,8 +19,13 @@ mkdir -p /usr/share/MonitorManagement
 status=0
 for dll in tests/*/bin/Release/net48/*.Tests.dll; do
     name=$(basename "$dll" .dll)
-    # the data folders are a scratch tmpfs for the tests, so an installation's files stay as they are
-    unshare --mount --uts sh -c "mount -t tmpfs none /usr/share/MonitorManagement && mount --bind '$PWD/scripts/hosts' /etc/hosts && hostname pc1 && \
+    # each test assembly runs as one host of scripts/hosts (the console's tests as "console", the
+    # others as "pc1") in a network namespace of its own, on a scratch copy of the data folders
+    host=pc1; [ "$name" = IxvoDor.Tests ] && host=console
+    addr=$(awk -v h=$host '$2 == h {print $1}' scripts/hosts)
+    unshare --net --mount --uts sh -c "ip link set lo up && ip link add d0 type veth peer name d1 && ip addr add $addr/32 dev d0 && ip link set d0 up && ip link set d1 up && \
+        mount -t tmpfs none /usr/share/MonitorManagement && mount --bind '$PWD/scripts/hosts' /etc/hosts && hostname $host && \
+        MONITOR_STANDIN_STATE=/usr/share/MonitorManagement/monitors.state SERVICEHOST_DIR=/usr/share/MonitorManagement/services \
         mono '$RUNNER' '$dll' -noshadow -parallel none -xml '$OUT/$name.xml'" || status=1
 done
 [ -n "${XVFB:-}" ] && kill $XVFB
@@ -31,6 +36,6 @@ for x in glob.glob(sys.argv[1] + '/*.xml'):
     for a in ET.parse(x).getroot().iter('assembly'):
         p += int(a.get('passed', 0)); f += int(a.get('failed', 0)) + int(a.get('errors', 0) or 0)
 print(f'{p} passed, {f} failed')
-sys.exit(1 if f else 0)
+sys.exit(1 if f or not p else 0)
 PY
 [ $? -eq 0 ] && [ $status -eq 0 ]

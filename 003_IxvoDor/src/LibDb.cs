@@ -314,9 +314,25 @@ namespace IxvoDor
             return bRet;
         }
 
+        /// <summary>
+        /// モニタ情報テーブルに登録または更新する。モニタは型式とシリアル番号で特定し、条件の他のカラムも更新する
+        /// </summary>
         public static bool execInsertOrUpdateMonTbl(Dictionary<string, string> cond, Dictionary<string, string> upd)
         {
-            return insertOrUpdate("MonTbl", cond, upd);
+            Dictionary<string, string> monCond = new Dictionary<string, string>();
+            Dictionary<string, string> monUpd = new Dictionary<string, string>(upd);
+            foreach (KeyValuePair<string, string> kv in cond)
+            {
+                if (kv.Key == "ModelName" || kv.Key == "SerialNo")
+                {
+                    monCond[kv.Key] = kv.Value;
+                }
+                else
+                {
+                    monUpd[kv.Key] = kv.Value;
+                }
+            }
+            return insertOrUpdate("MonTbl", monCond, monUpd);
         }
 
         private static bool insertOrUpdate(string strTable, Dictionary<string, string> cond, Dictionary<string, string> upd)
