@@ -29,10 +29,13 @@ for dll in tests/*/bin/Release/net48/*.Tests.dll; do
         mono '$RUNNER' '$dll' -noshadow -parallel none -xml '$OUT/$name.xml'" || status=1
 done
 [ -n "${XVFB:-}" ] && kill $XVFB
-python3 - "$OUT" <<'PY'
-import glob, sys, xml.etree.ElementTree as ET
+python3 - "$OUT" tests/*/bin/Release/net48/*.Tests.dll <<'PY'
+import os, sys, xml.etree.ElementTree as ET
 p = f = 0
-for x in glob.glob(sys.argv[1] + '/*.xml'):
+for dll in sys.argv[2:]:
+    x = os.path.join(sys.argv[1], os.path.basename(dll)[:-4] + '.xml')
+    if not os.path.exists(x):
+        print(os.path.basename(dll) + ': the runner wrote no results'); f += 1; continue
     for a in ET.parse(x).getroot().iter('assembly'):
         p += int(a.get('passed', 0)); f += int(a.get('failed', 0)) + int(a.get('errors', 0) or 0)
 print(f'{p} passed, {f} failed')

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace ZenreLia.Tests
 {
+    [Collection("service")]
     public class ConfDataTests
     {
         [Fact]
@@ -24,6 +25,7 @@ namespace ZenreLia.Tests
             Assert.True(confData.loadFile());
             Assert.Equal(string.Empty, confData.m_strSvrPcName);
             Assert.Equal(System.Net.IPAddress.Any, confData.m_svrIp);
+            TestData.WriteConfig("console", ServiceFixture.SVR_PORT, ServiceFixture.CLT_PORT, false);
         }
     }
 }
