@@ -14,7 +14,7 @@ if [ -z "${DISPLAY:-}" ]; then
     Xvfb :99 -screen 0 1280x1024x24 >/dev/null 2>&1 & XVFB=$!
     export DISPLAY=:99; sleep 1
 fi
-export MONO_IOMAP=all
+export MONO_IOMAP=all LANG=${LANG:-en_US.UTF-8}
 mkdir -p /usr/share/MonitorManagement
 status=0
 for dll in tests/*/bin/Release/net48/*.Tests.dll; do
@@ -26,7 +26,7 @@ for dll in tests/*/bin/Release/net48/*.Tests.dll; do
     unshare --net --mount --uts sh -c "ip link set lo up && ip link add d0 type veth peer name d1 && ip addr add $addr/32 dev d0 && ip link set d0 up && ip link set d1 up && \
         mount -t tmpfs none /usr/share/MonitorManagement && mount --bind '$PWD/scripts/hosts' /etc/hosts && hostname $host && \
         MONITOR_STANDIN_STATE=/usr/share/MonitorManagement/monitors.state SERVICEHOST_DIR=/usr/share/MonitorManagement/services \
-        mono '$RUNNER' '$dll' -noshadow -parallel none -xml '$OUT/$name.xml'" || status=1
+        mono '$RUNNER' '$dll' -noshadow -noappdomain -parallel none -xml '$OUT/$name.xml'" || status=1
 done
 [ -n "${XVFB:-}" ] && kill $XVFB
 python3 - "$OUT" tests/*/bin/Release/net48/*.Tests.dll <<'PY'

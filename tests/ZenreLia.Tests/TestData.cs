@@ -32,7 +32,7 @@ namespace ZenreLia.Tests
         {
             get
             {
-                string strDir = AppDomain.CurrentDomain.BaseDirectory;
+                string strDir = Path.GetDirectoryName(typeof(TestData).Assembly.Location);
                 while (!Directory.Exists(Path.Combine(strDir, "002_ZenreLia")))
                 {
                     strDir = Path.GetDirectoryName(strDir.TrimEnd('/'));
