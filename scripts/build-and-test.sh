@@ -14,7 +14,9 @@ if [ -z "${DISPLAY:-}" ]; then
     Xvfb :99 -screen 0 1280x1024x24 >/dev/null 2>&1 & XVFB=$!
     export DISPLAY=:99; sleep 1
 fi
-export MONO_IOMAP=all LANG=${LANG:-en_US.UTF-8}
+export MONO_IOMAP=all
+# a locale as a desktop has one (PwrRdctForm reads the UI culture's name)
+case "${LANG:-}" in ""|C|C.*|POSIX) export LANG=en_US.UTF-8;; esac
 mkdir -p /usr/share/MonitorManagement
 status=0
 for dll in tests/*/bin/Release/net48/*.Tests.dll; do

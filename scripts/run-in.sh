@@ -9,7 +9,8 @@ name=$1; shift
 data=/var/lib/monitormanagement/$name
 mkdir -p $data/Client /usr/share/MonitorManagement/Client
 export SERVICEHOST_DIR=$data/services MONITOR_STANDIN_STATE=$data/monitors.state MONO_IOMAP=all
-export LANG=${LANG:-en_US.UTF-8}
+# a locale as a desktop has one (PwrRdctForm reads the UI culture's name)
+case "${LANG:-}" in ""|C|C.*|POSIX) export LANG=en_US.UTF-8;; esac
 exec ip netns exec mm-$name unshare --uts --mount sh -c '
     mount --bind "$0/hosts" /etc/hosts
     [ "$1" = console ] || mount --bind "$2/Client" /usr/share/MonitorManagement/Client
