@@ -4,6 +4,10 @@
 set -e
 ROOT="$(cd "$(dirname "$0")/.." && pwd)"
 D=/usr/share/MonitorManagement/Console
+# one console at a time: Mono's named mutexes (MainForm's) are not shared between processes, so
+# the start holds a lock file in their place, and a second start ends at once
+exec 9>/run/lock/monitormanagement-console.lock
+flock -n 9 || exit 0
 if [ ! -e $D/Config.xml ] && [ ! -e $D/bk/Config.bk ]; then
     mkdir -p $D/bk
     cp "$ROOT/003_IxvoDor/data/Config.xml" $D/bk/Config.bk
