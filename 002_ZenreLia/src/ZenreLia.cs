@@ -37,13 +37,16 @@ namespace ZenreLia
             Content.m_inst.m_pc.m_net.m_transData.m_rcvBackgroundWorker.RunWorkerAsync();
 
             // PC起動直後：モニタ情報を取得・送信し、全モニタの電源をONにする
-            inQue(getTriQueId(confData.m_bMonitorInfoAutoUpdate, confData.m_bMonitorInfoAutoSend));
+            if (confData.m_bMonitorInfoAutoUpdate || confData.m_bMonitorInfoAutoSend)
+            {
+                inQue(getTriQueId(confData.m_bMonitorInfoAutoUpdate, confData.m_bMonitorInfoAutoSend));
+                monInfoTimer = new Timer(state => inQue(getTriQueId(Content.m_inst.m_confData.m_bMonitorInfoAutoUpdate, Content.m_inst.m_confData.m_bMonitorInfoAutoSend)),
+                    null, confData.m_nMonitorInfoAutoInterval, confData.m_nMonitorInfoAutoInterval);
+            }
             inQue(Que.QueId.PwrOnAllMon);
             Content.m_inst.m_queData.start();
 
             scheTimer = new Timer(state => inQue(Que.QueId.DoSche), null, confData.m_nScheduleCheckInterval, confData.m_nScheduleCheckInterval);
-            monInfoTimer = new Timer(state => inQue(getTriQueId(Content.m_inst.m_confData.m_bMonitorInfoAutoUpdate, Content.m_inst.m_confData.m_bMonitorInfoAutoSend)),
-                null, confData.m_nMonitorInfoAutoInterval, confData.m_nMonitorInfoAutoInterval);
             bLogonBk = Content.m_inst.m_pc.IsLogon;
             logonTimer = new Timer(state => detectLogon(), null, confData.m_nFirstLogonDetectionInterval, confData.m_nLogonDetectionInterval);
         }
