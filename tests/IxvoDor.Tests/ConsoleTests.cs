@@ -119,7 +119,12 @@ namespace IxvoDor.Tests
             string strMonId = ConsoleFixture.ListRows().Single(r => r["ModelName"] == "MX241")["MonId"];
             string strMonth = DateTime.Now.ToString("yyyy-MM");
             List<UsagetimeMonthData> months = new List<UsagetimeMonthData>();
-            Assert.True(LibDb.execSelectFromUsageTimeTbl(new List<string> { strMonId }, strMonth, strMonth, ref months));
+            // the month is stored after the monitor's row
+            Assert.True(ConsoleFixture.WaitUntil(() =>
+            {
+                months.Clear();
+                return LibDb.execSelectFromUsageTimeTbl(new List<string> { strMonId }, strMonth, strMonth, ref months) && months.Count == 1 && months[0].m_nLastTime == 2010;
+            }, 20));
             UsagetimeMonthData month = Assert.Single(months);
             Assert.True(month.m_nStartTime <= 2000);
             Assert.Equal(2010, month.m_nLastTime);
