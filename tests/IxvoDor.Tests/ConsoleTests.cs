@@ -35,6 +35,13 @@ namespace IxvoDor.Tests
             Assert.True(fixture.Form.m_bInit);
             Assert.True(File.Exists(ConsoleFixture.Dir + "Config.xml"));
             Assert.True(File.Exists(ConsoleFixture.Dir + "main.sqlite"));
+            // the window opened from the tray hides when it is closed; the program goes on
+            Assert.False(fixture.OnUi(() =>
+            {
+                fixture.Form.Show();
+                fixture.Form.Close();
+                return fixture.Form.Visible || fixture.Form.IsDisposed;
+            }));
         }
 
         [Fact]
