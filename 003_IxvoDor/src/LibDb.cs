@@ -16,26 +16,17 @@ namespace IxvoDor
         private static readonly string[] PC_COLUMNS = { "PcId", "PcName", "IpAds", "DomainName", "PcState", "MacAds", "WorkingTime", "LastConnectDate" };
 
         /// <summary>データベースファイルのパス（データフォルダのstrRelPathMainDb）</summary>
-        private static string strDbPath = null;
-        public static string m_strDbPath
+        private static string getDbPath()
         {
-            get
-            {
-                if (strDbPath == null)
-                {
-                    strDbPath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "/" + Properties.Resources.strCompanyName
-                        + "/" + Properties.Resources.strAplName + "/" + Properties.Resources.strRelPathMainDb;
-                }
-                return strDbPath;
-            }
-            set { strDbPath = value; }
+            return Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "/" + Properties.Resources.strCompanyName
+                + "/" + Properties.Resources.strAplName + "/" + Properties.Resources.strRelPathMainDb;
         }
 
         private static object lockObject = new object();
 
         private static SQLiteConnection open()
         {
-            SQLiteConnection conn = new SQLiteConnection("Data Source=" + m_strDbPath + ";Version=3;");
+            SQLiteConnection conn = new SQLiteConnection("Data Source=" + getDbPath() + ";Version=3;");
             conn.Open();
             return conn;
         }

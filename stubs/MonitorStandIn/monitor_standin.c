@@ -283,20 +283,18 @@ int EnumDisplayMonitors(void *hdc, void *clip, MONITORENUMPROC proc, void *data)
     return 1;
 }
 
-/* MONITORINFO (40 bytes) or MONITORINFOEX with a 32-character ANSI device name (72 bytes). */
+/* MONITORINFOEX with a 32-character ANSI device name (72 bytes). */
 int GetMonitorInfo(void *hmon, void *info)
 {
     int i = mon_index(hmon, HMON_BASE);
-    uint32_t cb = *(uint32_t *)info;
-    if (i < 0 || (cb != 40 && cb != 72))
+    if (i < 0 || *(uint32_t *)info != 72)
         return 0;
     RECT r = mon_rect(i);
     unsigned char *p = info;
     memcpy(p + 4, &r, 16);
     memcpy(p + 20, &r, 16);
     *(uint32_t *)(p + 36) = i == 0 ? 1 : 0;
-    if (cb == 72)
-        snprintf((char *)p + 40, 32, "\\\\.\\DISPLAY%d", i + 1);
+    snprintf((char *)p + 40, 32, "\\\\.\\DISPLAY%d", i + 1);
     return 1;
 }
 
@@ -307,17 +305,8 @@ int EnumDisplayDevices(const char *device, uint32_t num, void *dd, uint32_t flag
     if (*(int32_t *)p != 424)
         return 0;
     memset(p + 4, 0, 420);
-    if (device == NULL) {
-        if (num >= NMON) return 0;
-        snprintf((char *)p + 4, 32, "\\\\.\\DISPLAY%u", num + 1);
-        snprintf((char *)p + 36, 128, "Stand-in Display Adapter");
-        *(int32_t *)(p + 164) = num == 0 ? 0x5 : 0x1;
-        snprintf((char *)p + 168, 128, "PCI\\VEN_0000&DEV_0000");
-        snprintf((char *)p + 296, 128, "%s{4d36e968-e325-11ce-bfc1-08002be10318}\\%04u", DRIVER_KEY, num);
-        return 1;
-    }
     int i;
-    if (num != 0 || sscanf(device, "\\\\.\\DISPLAY%d", &i) != 1 || i < 1 || i > NMON)
+    if (device == NULL || num != 0 || sscanf(device, "\\\\.\\DISPLAY%d", &i) != 1 || i < 1 || i > NMON)
         return 0;
     snprintf((char *)p + 4, 32, "%s\\Monitor0", device);
     snprintf((char *)p + 36, 128, "Generic PnP Monitor");
@@ -520,4 +509,3 @@ int SetVCPFeature(void *h, unsigned char code, uint32_t value)
     return ok;
 }
 
-int SaveCurrentSettings(void *h) { return mon_index(h, HPHYS_BASE) >= 0; }

@@ -13,8 +13,6 @@ namespace System.ServiceProcess
     public enum ServiceControllerStatus
     {
         Stopped = 1,
-        StartPending = 2,
-        StopPending = 3,
         Running = 4,
     }
 
@@ -28,8 +26,6 @@ namespace System.ServiceProcess
         {
             strName = name;
         }
-
-        public string ServiceName { get { return strName; } }
 
         private static string Dir
         {
