@@ -15,7 +15,7 @@ if [ ! -e $D/Config.xml ] && [ ! -e $D/bk/Config.bk ]; then
 fi
 if [ -z "${DISPLAY:-}" ]; then
     export DISPLAY=:1
-    [ -e /tmp/.X11-unix/X1 ] || { Xvfb :1 -screen 0 1280x1024x24 >/dev/null 2>&1 & sleep 2; }
+    [ -e /tmp/.X11-unix/X1 ] || { Xvfb :1 -screen 0 1280x1024x24 >/dev/null 2>&1 9>&- & sleep 2; }
 fi
-pgrep -x trayer >/dev/null || { trayer --edge bottom --align center --widthtype request >/dev/null 2>&1 & sleep 1; }
+pgrep -x trayer >/dev/null || { trayer --edge bottom --align center --widthtype request >/dev/null 2>&1 9>&- & sleep 1; }
 exec "$ROOT/scripts/run-in.sh" console mono "$ROOT/003_IxvoDor/bin/Release/net48/IxvoDor.exe"
