@@ -13,8 +13,6 @@ namespace IxvoDor
    {
       /// <summary>応答待ちの基本時間（秒）。設定のTimeoutExtend（秒）だけ延長する</summary>
       private const int WAIT_SECONDS = 30;
-      /// <summary>モニタ情報要求で取得する操作ID</summary>
-      private static readonly string[] AUTO_OPE_IDS = { "0000 C0", "0020 E2", "00E0 E2", "0000 10", "00E0 E9" };
 
       private Label msgLabel;
       private ProgressBar progressBar;
@@ -71,7 +69,7 @@ namespace IxvoDor
          this.MinimizeBox = false;
          this.StartPosition = FormStartPosition.CenterParent;
          this.Name = "ProgressForm";
-         this.Text = (m_progressId == ProgressId.RefreshMon || m_progressId == ProgressId.RefreshMonWithoutSearch) ? Resources.strProcProgressFormTxt : Resources.strSetProgressFormTxt;
+         this.Text = m_progressId == ProgressId.RefreshMonWithoutSearch ? Resources.strProcProgressFormTxt : Resources.strSetProgressFormTxt;
          this.Load += new EventHandler(this.ProgressForm_Load);
          this.ResumeLayout(false);
       }
@@ -156,15 +154,6 @@ namespace IxvoDor
          string strOpeId = string.Empty;
          switch (m_progressId)
          {
-            case ProgressId.RefreshMon:
-               teleMsg.m_msgId = TeleMsg.MsgId.REQ_UPDATE_MONINFO_FROM_SVR;
-               foreach (string strAutoOpeId in AUTO_OPE_IDS)
-               {
-                  TeleMsgOpe teleMsgOpe = new TeleMsgOpe();
-                  teleMsgOpe.m_opeValueDic["OpeId"] = strAutoOpeId;
-                  teleMsg.m_teleMsgPc.m_teleMsgOpeList.Add(teleMsgOpe);
-               }
-               break;
             case ProgressId.RefreshMonWithoutSearch:
                teleMsg.m_msgId = TeleMsg.MsgId.REQ_UPDATE_WITHOUT_SEARCH_MONINFO_FROM_SVR;
                break;
