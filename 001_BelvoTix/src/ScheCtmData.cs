@@ -298,14 +298,12 @@ namespace BelvoTix
                             else if (xmlReader.LocalName == "Schedule")
                             {
                                 // Checked only when a Schedule element closes: once
-                                // m_nScheduleMaxNum entries are stored, the next closing Schedule
-                                // breaks out of the read loop. Everything after it in the file is
-                                // then skipped, including the OverWriteSchedule value under
-                                // Network, so m_bOverWriteSche keeps whatever it held before this
-                                // load.
+                                // m_nScheduleMaxNum entries are stored, each further Schedule is
+                                // skipped. Reading goes on, so the OverWriteSchedule value under
+                                // Network is still read.
                                 if (nScheCtmNum >= Content.m_inst.m_confData.m_nScheduleMaxNum)
                                 {
-                                    break;
+                                    continue;
                                 }
                                 else
                                 {

@@ -408,9 +408,8 @@ namespace ZenreLia
                 var nIdxWhql = strBuf.IndexOf(")mswhql");
                 var nIdxVer = strBuf.IndexOf(")mccs_ver");
                 // The vcp section ends at whichever of ")mswhql" or ")mccs_ver" comes first. When
-                // only one of them is present, the -1 of the other one wins the comparison,
-                // nVcpEndIdx becomes -1 and the parse fails.
-                var nVcpEndIdx = nIdxWhql > nIdxVer ? nIdxVer : nIdxWhql;
+                // only one of them is present, that one ends it; with neither, the parse fails.
+                var nVcpEndIdx = (nIdxWhql == -1 || (nIdxVer != -1 && nIdxVer < nIdxWhql)) ? nIdxVer : nIdxWhql;
                 if (nVcpEndIdx != -1)
                 {
                     // Text after the closing ")" of the vcp section is cut off, then the leading
@@ -1799,10 +1798,9 @@ namespace ZenreLia
             tmpBytes[2] = this.m_bEdid[14];
             tmpBytes[3] = this.m_bEdid[15];
 
-            // The 4-byte serial field is read as a signed int and formatted to at least 8 digits.
-            // Example: bytes 0x40 0xE2 0x01 0x00 give 123456, which becomes "00123456". Values
-            // with the top bit set format as negative.
-            var nNo = BitConverter.ToInt32(tmpBytes, 0);
+            // The 4-byte serial field is read as an unsigned int and formatted to at least 8
+            // digits. Example: bytes 0x40 0xE2 0x01 0x00 give 123456, which becomes "00123456".
+            var nNo = BitConverter.ToUInt32(tmpBytes, 0);
 
             //String
             this.m_strSerialNo = string.Format("{0:D8}", nNo);
@@ -1830,7 +1828,7 @@ namespace ZenreLia
             byte[] abuf = new byte[128];
             string sSno = string.Empty;
             // 18-byte descriptors start at offsets 54, 72, 90 and 108. A descriptor with a 00 00
-            // 00 FF 00 header holds the serial text of up to 13 bytes, ended by 0x0A.
+            // 00 FF 00 header holds the serial text of up to 13 bytes, ended by 0x0A if shorter.
             for (int i = BLOCK_1_START; i <= BLOCK_1_STOP - blockSize; i += blockSize)
             {
                 if (this.m_bEdid[i] == 0x00 && this.m_bEdid[i + 1] == 0x00 && this.m_bEdid[i + 2] == 0x00 && this.m_bEdid[i + 3] == 0xff && this.m_bEdid[i + 4] == 0x00)
@@ -1841,7 +1839,7 @@ namespace ZenreLia
                         {
                             abuf[j] = this.m_bEdid[i + 5 + j];
                         }
-                        else
+                        if (this.m_bEdid[i + 5 + j] == 0x0a || j == STR_SIZE - 1)
                         {
                             sSno = Encoding.ASCII.GetString(abuf);
                             this.m_strSerialNo = sSno.TrimEnd('\0');
@@ -1849,8 +1847,8 @@ namespace ZenreLia
                             break;
                         }
                     }
-                    // Only the first matching descriptor is examined. A text with no 0x0A in its
-                    // 13 bytes is not accepted.
+                    // Only the first matching descriptor is examined. A text that fills all 13
+                    // bytes needs no 0x0A.
                     break;
                 }
             }
@@ -1873,7 +1871,7 @@ namespace ZenreLia
                             {
                                 abuf[j] = this.m_bEdid[i + 5 + j];
                             }
-                            else
+                            if (this.m_bEdid[i + 5 + j] == 0x0a || j == STR_SIZE - 1)
                             {
                                 sSno = Encoding.ASCII.GetString(abuf);
                                 this.m_strSerialNo = sSno.TrimEnd('\0');

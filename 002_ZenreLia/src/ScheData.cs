@@ -223,11 +223,11 @@ namespace ZenreLia
                             {
                                 if (reader.LocalName == "Schedule")
                                 {
-                                    // Schedules past m_nScheduleMaxNum end the read, so elements
-                                    // after them, including OverWriteSchedule, are never read.
+                                    // Schedules past m_nScheduleMaxNum are skipped; reading goes on,
+                                    // so OverWriteSchedule after them is still read.
                                     if (i >= Content.m_inst.m_confData.m_nScheduleMaxNum)      //最大値の数以上はスルー
                                     {
-                                        break;
+                                        continue;
                                     }
                                     m_scheList.Add(sche);
                                     i++;
@@ -240,8 +240,8 @@ namespace ZenreLia
                                 }
                             }
                         }
-                        // Also reached after stopping early at the schedule limit, so true does
-                        // not mean the whole file was read.
+                        // Also reached when schedules past the limit were skipped, so true does
+                        // not mean every schedule was kept.
                         bResult = true;
                     }
                     catch (FileNotFoundException e)

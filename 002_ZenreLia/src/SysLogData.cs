@@ -417,7 +417,14 @@ namespace ZenreLia
                         {
                             // Only the oldest m_nLogNumSendOneTime lines are sent; e.g. 120 unsent
                             // with a limit of 50 sends the first 50 and leaves 70 for later calls.
-                            sysLogDiffList = sysLogDiffTemp.GetRange(0, Content.m_inst.m_confData.m_nLogNumSendOneTime);
+                            // Lines with the time of the last one sent go along, since the next
+                            // call takes every line up to that time as sent.
+                            int nSendNum = Content.m_inst.m_confData.m_nLogNumSendOneTime;
+                            while (nSendNum < sysLogDiffTemp.Count && System.Text.RegularExpressions.Regex.Split(sysLogDiffTemp[nSendNum], "__")[0] == System.Text.RegularExpressions.Regex.Split(sysLogDiffTemp[nSendNum - 1], "__")[0])
+                            {
+                                ++nSendNum;
+                            }
+                            sysLogDiffList = sysLogDiffTemp.GetRange(0, nSendNum);
                         }
 
                         // The last-sent time is moved to the newest line in the batch. It is kept

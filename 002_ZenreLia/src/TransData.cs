@@ -242,7 +242,7 @@ namespace ZenreLia
 					// 送信元不明または送信先＝自IPアドレスの場合は送信しない
 					if (trans.m_strTeleMsg.Contains("FROMIPADS||0.0.0.0"))
 						continue;
-					if (trans.m_strTeleMsg.Contains("TOIPADS||" + Content.m_inst.m_pc.m_net.m_ipAds.ToString()))
+					if (trans.m_strTeleMsg.Contains("TOIPADS||" + Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "||"))
 						continue;
 					bool bSndedTeleMsg = sndTeleMsg(trans.m_strIpAds, trans.m_strTeleMsg);
 					if (bSndedTeleMsg == false)
@@ -324,7 +324,7 @@ namespace ZenreLia
 			catch (IOException)
 			{
 				// 送信失敗してもスレッドは止めない
-				bConnected = true;
+				bConnected = false;
 			}
 			catch (Exception ex)
 			{
@@ -463,6 +463,7 @@ namespace ZenreLia
 						{
 							if (m_rcvTcpCltList[i].Connected == false) // 切断されていたらリストから削除
 							{
+								m_rcvTcpCltList[i].Close();
 								m_rcvTcpCltList.RemoveAt(i);
 								i--;
 								continue;
@@ -488,7 +489,7 @@ namespace ZenreLia
 												nActualReadByte = sr.Read(buffers, 0, buffers.Length);
 												strPrintLog = new string(buffers);
 												strPrintLog = strPrintLog.Trim(removeChars);
-												rcvMsgList.AddRange(buffers);
+												rcvMsgList.AddRange(new ArraySegment<char>(buffers, 0, nActualReadByte));
 												if (ns.DataAvailable) {
 													// まだデータ流れてる場合
 													continue;

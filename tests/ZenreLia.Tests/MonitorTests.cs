@@ -76,6 +76,17 @@ namespace ZenreLia.Tests
         }
 
         [Fact]
+        public void CapabilityStringWithOnlyOneEndMarkerGivesItsVcpCodes()
+        {
+            Mon mon = new Mon();
+            mon.m_strCapa = "(prot(monitor)type(lcd)vcp(02 10 14(05 06))mccs_ver(2.1))";
+            Assert.True(mon.getSupVcp());
+            Assert.True(mon.IsSupportVcp(0x10, 50));
+            Assert.True(mon.IsSupportVcp(0x14, 5));
+            Assert.False(mon.IsSupportVcp(0x14, 7));
+        }
+
+        [Fact]
         public void ProcessThatDoesNotEndInTimeGivesTimeout()
         {
             OpeMonInfo info = new OpeMonInfo();

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Threading;
 using Xunit;
 
@@ -29,6 +31,14 @@ namespace ZenreLia.Tests
             Assert.NotNull(ans);
             Assert.Equal("True", ans.m_teleMsgPc.m_pcValueDic["PcResult"]);
             Assert.Equal(2, ans.m_teleMsgPc.m_teleMsgMonList.Count);
+        }
+
+        [Fact]
+        public void RequestThatArrivesInTwoPartsIsAnswered()
+        {
+            ServiceFixture.Send(ServiceFixture.Request(TeleMsg.MsgId.REQ_UPDATE_WITHOUT_SEARCH_MONINFO_FROM_SVR, "req-two-parts"), ServiceFixture.CLT_PORT, 40);
+            Assert.NotNull(fixture.WaitFor(m => m.m_msgId == TeleMsg.MsgId.ANS_UPDATE_WITHOUT_SEARCH_MONINFO_FROM_CLT
+                && m.m_msgValueDic.ContainsKey("DateTime") && m.m_msgValueDic["DateTime"] == "req-two-parts", 60));
         }
 
         [Fact]
@@ -95,6 +105,29 @@ namespace ZenreLia.Tests
             }
             finally
             {
+                TestData.WriteConfig("console", ServiceFixture.SVR_PORT, ServiceFixture.CLT_PORT, false);
+                fixture.Invoke("OnCustomCommand", new object[] { 128 });
+                Thread.Sleep(1000);
+            }
+        }
+
+        [Fact]
+        public void ServerWhoseAddressBeginsWithThisPcsAddressIsReportedTo()
+        {
+            // e.g. 127.0.0.30 beside this PC's 127.0.0.3
+            string strServer = ServiceFixture.PcIp + "0";
+            TcpListener server = new TcpListener(IPAddress.Parse(strServer), ServiceFixture.SVR_PORT);
+            server.Start();
+            try
+            {
+                TestData.WriteConfig(strServer, ServiceFixture.SVR_PORT, ServiceFixture.CLT_PORT, false);
+                fixture.Invoke("OnCustomCommand", new object[] { 128 });
+                // SendAfterConfig is on: the report reaches the server
+                Assert.True(server.Server.Poll(30000000, SelectMode.SelectRead));
+            }
+            finally
+            {
+                server.Stop();
                 TestData.WriteConfig("console", ServiceFixture.SVR_PORT, ServiceFixture.CLT_PORT, false);
                 fixture.Invoke("OnCustomCommand", new object[] { 128 });
                 Thread.Sleep(1000);

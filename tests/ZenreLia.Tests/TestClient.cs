@@ -142,7 +142,8 @@ namespace ZenreLia.Tests
             return mon;
         }
 
-        public static void Send(TeleMsg msg, int nPort = CLT_PORT)
+        /// <summary>Sends msg; with nSplit, its first nSplit characters a second ahead of the rest.</summary>
+        public static void Send(TeleMsg msg, int nPort = CLT_PORT, int nSplit = 0)
         {
             if (!msg.generateMsg())
             {
@@ -155,7 +156,10 @@ namespace ZenreLia.Tests
                     using (TcpClient client = new TcpClient(PcIp, nPort))
                     using (StreamWriter writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)))
                     {
-                        writer.Write(msg.m_strTeleMsg);
+                        writer.Write(msg.m_strTeleMsg.Substring(0, nSplit));
+                        writer.Flush();
+                        Thread.Sleep(nSplit > 0 ? 1000 : 0);
+                        writer.Write(msg.m_strTeleMsg.Substring(nSplit));
                     }
                     return;
                 }
