@@ -1538,7 +1538,7 @@ namespace IxvoDor
                                 }
                                 else
                                 {
-                                    if (int.TryParse(monAllSearched.m_strBriValue, out nAdjBriValue))
+                                    if (int.TryParse(strTmpBriValue, out nAdjBriValue))
                                     {
                                         monAllSearched.m_strBriValue = nAdjBriValue.ToString();
                                     }

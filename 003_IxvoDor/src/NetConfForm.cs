@@ -33,10 +33,10 @@ namespace IxvoDor
 
             int nWritePort = 0;
 
-            // Empty or overflowing text fails TryParse; 0 through 65535 is accepted.
+            // Empty or overflowing text fails TryParse; 1 through 65535 is accepted.
             if (Int32.TryParse(svrPortTextBox.Text, out nWritePort))
             {
-                if (nWritePort >= 0 && nWritePort <= 65535)
+                if (nWritePort >= 1 && nWritePort <= 65535)
                 {
                     nPort = nWritePort;
                     bCheck = true;

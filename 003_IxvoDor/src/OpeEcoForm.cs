@@ -115,6 +115,7 @@ namespace IxvoDor
             {
                 DialogResult = DialogResult.OK;
             }
+            progressForm.Dispose();
         }
 
         /// <summary>

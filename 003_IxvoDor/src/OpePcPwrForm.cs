@@ -202,6 +202,7 @@ namespace IxvoDor
 
             DialogResult = DialogResult.OK;
          }
+         progressForm.Dispose();
       }
 
       private void cclButton_Click(object sender, EventArgs e)

@@ -192,6 +192,7 @@ namespace IxvoDor
          // This dialog closes with OK only when the progress form returns OK; otherwise it stays
          // open.
          DialogResult dr = progressForm.ShowDialog(); // メッセージが全て送信完了するまでブロック
+         progressForm.Dispose();
          if (dr == DialogResult.OK)
          {
             DialogResult = DialogResult.OK;

@@ -64,6 +64,7 @@ namespace IxvoDor {
             m_initBackgroundWorker = new BackgroundWorker();
             m_initBackgroundWorker.WorkerSupportsCancellation = true;
             m_initBackgroundWorker.DoWork += new DoWorkEventHandler(initBackgroundWorker_DoWork);
+            m_initBackgroundWorker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(initBackgroundWorker_RunWorkerCompleted);
 
         }
 
@@ -247,6 +248,20 @@ namespace IxvoDor {
             // This flag must be cleared last, because the timer reads every field above as soon as
             // it is false.
             m_bReading = false;
+        }
+
+        /// <summary>
+        /// 初期化 - バックグラウンドワーカー終了処理関数
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void initBackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
+            // 初期化で例外が発生した場合、m_bReadingは解除されないのでアプリケーションエラーとする
+            if (e.Error != null) {
+                //----ログ出力
+                LibLog.logger.Info(e.Error.Message);
+                LibLog.quitApl();
+            }
         }
 
         /// <summary>

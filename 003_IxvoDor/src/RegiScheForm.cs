@@ -553,8 +553,8 @@ namespace IxvoDor
                     && monAll.m_strSerialNo != string.Empty)
                 {
                     // Fixed-width fields ordered from year to second, so this text sorts in the
-                    // same order as the times it stands for. The only condition passed is
-                    // NextDateTime; m_strPcId is assigned but not put in dicCond.
+                    // same order as the times it stands for. Only the checked monitor's PC's
+                    // schedules are deleted.
                     m_strPcId = monAll.m_strPcId;
 
                     // 1分以内に実行しなかった予約データを削除
@@ -562,6 +562,7 @@ namespace IxvoDor
 
                     Dictionary<string, string> dicCond = new Dictionary<string, string>();
                     dicCond["NextDateTime"] = strNowDate;
+                    dicCond["PcId"] = m_strPcId;
 
                     LibDb.execDeleteMonScheTbl(dicCond);
                 }

@@ -214,6 +214,7 @@ namespace IxvoDor
                if (m_scheCtmList.Count > 0)
                {
                   // スケジュール情報テーブル追加
+                  bRet = true;
                   int nCnt = 0;
                   foreach (ScheCtm scheCtm in m_scheCtmList)
                   {
@@ -273,11 +274,10 @@ namespace IxvoDor
                      insertValues.Add("OnceFlag", scheCtm.m_strOnceFlag);
                      insertValues.Add("NextDateTime", strNextDateTimeValue);
                      insertValues.Add("PwrValue", scheCtm.m_strPwrValue);
-                     // One successful insert is enough to return true; failed inserts do not reset
-                     // it.
-                     if (LibDb.execInsertIntoScheTbl(insertValues))
+                     // Any failed insert makes the save fail, since the old rows are already gone.
+                     if (!LibDb.execInsertIntoScheTbl(insertValues))
                      {
-                        bRet = true;
+                        bRet = false;
                      }
 
                      nCnt++;

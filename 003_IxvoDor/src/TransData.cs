@@ -325,7 +325,7 @@ namespace IxvoDor
 
                     LibLog.logger.Info(Properties.Resources.strSend + "__" + trans.m_strTeleMsg);
 
-                    if ((!trans.m_strTeleMsg.Contains("FROMIPADS||0.0.0.0")) && (!trans.m_strTeleMsg.Contains("TOIPADS||" + Content.m_inst.m_pc.m_net.m_ipAds.ToString())))
+                    if ((!trans.m_strTeleMsg.Contains("FROMIPADS||0.0.0.0")) && (!trans.m_strTeleMsg.Contains("TOIPADS||" + Content.m_inst.m_pc.m_net.m_ipAds.ToString() + "||")))
                     {
                         if (sndTeleMsg(trans.m_pcId.m_strIpAds, trans.m_strTeleMsg))
                         {
@@ -520,6 +520,7 @@ namespace IxvoDor
                                 // TcpClient接続が切れている場合、continue
                                 if (!m_rcvTcpCltList[i].Connected)
                                 {
+                                    m_rcvTcpCltList[i].Close();
                                     m_rcvTcpCltList.RemoveAt(i);
                                     i--;
                                     continue;
@@ -554,7 +555,7 @@ namespace IxvoDor
                                                         data = new string(cRcvData);
                                                         data = data.Trim(trimChars);
 
-                                                        cRcvDataList.AddRange(cRcvData);    // 配列に追加
+                                                        cRcvDataList.AddRange(new ArraySegment<char>(cRcvData, 0, nRet));    // 配列に追加
 
                                                         // 受信データがあるかを確認する
                                                         if (network != null)
@@ -1013,6 +1014,7 @@ namespace IxvoDor
                             // PC接続でAns電文のMon情報が0でない場合、モニタ情報テーブルの更新を行う
                             foreach (TeleMsgMon teleMsgMon in teleMsg.m_teleMsgPc.m_teleMsgMonList)
                             {
+                                bUpdateMonTbl = false;
                                 String strMonNec = String.Empty;
                                 String strMonSerialNo = String.Empty;
                                 String strMonResult = String.Empty;

@@ -92,6 +92,7 @@ namespace IxvoDor
                 // The stream position equals the number of bytes written, so exactly the 102-byte
                 // packet is sent.
                 client.Send(ms.ToArray(), (int)ms.Position, remort);
+                client.Close();
 
                 bState = true;
             }

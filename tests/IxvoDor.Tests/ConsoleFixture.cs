@@ -70,15 +70,16 @@ namespace IxvoDor.Tests
             return (T)invoker.Invoke(func);
         }
 
-        /// <summary>A message as the client PC pc1 writes it to the console.</summary>
-        public static string ClientMsg(string strMsgId, string strDateTime, string strMonitors)
+        /// <summary>A message as the client PC pc1 writes it to the console (from strPcIp, else pc1's address).</summary>
+        public static string ClientMsg(string strMsgId, string strDateTime, string strMonitors, string strPcIp = null)
         {
             return "EEVN13||MSGID||" + strMsgId + "||" + (strDateTime != null ? "DATETIME||" + strDateTime + "||" : string.Empty)
-                + "TOIPADS||" + ConsoleIp + "||TOPCNAME||console||DOMAINNAME||WORKGROUP||FROMIPADS||" + PcIp
+                + "TOIPADS||" + ConsoleIp + "||TOPCNAME||console||DOMAINNAME||WORKGROUP||FROMIPADS||" + (strPcIp ?? PcIp)
                 + "||FROMPCNAME||pc1||PCRESULT||True||LOGONFLG||True||MACADS||02-00-00-00-00-03||" + strMonitors + "END";
         }
 
-        public static void SendToConsole(string strMsg)
+        /// <summary>Sends strMsg; with nSplit, its first nSplit characters a second ahead of the rest.</summary>
+        public static void SendToConsole(string strMsg, int nSplit = 0)
         {
             for (int i = 0; ; i++)
             {
@@ -87,7 +88,10 @@ namespace IxvoDor.Tests
                     using (TcpClient client = new TcpClient(ConsoleIp, SVR_PORT))
                     using (StreamWriter writer = new StreamWriter(client.GetStream(), new UTF8Encoding(false)))
                     {
-                        writer.Write(strMsg);
+                        writer.Write(strMsg.Substring(0, nSplit));
+                        writer.Flush();
+                        Thread.Sleep(nSplit > 0 ? 1000 : 0);
+                        writer.Write(strMsg.Substring(nSplit));
                     }
                     return;
                 }
@@ -120,10 +124,10 @@ namespace IxvoDor.Tests
             return true;
         }
 
-        /// <summary>A client PC pc1 that answers each request with handler's answer (or not, for null).</summary>
-        internal static TcpListener FakeClient(Func<TeleMsg, string> handler)
+        /// <summary>A client PC pc1 (at strPcIp, else its own address) that answers each request with handler's answer (or not, for null).</summary>
+        internal static TcpListener FakeClient(Func<TeleMsg, string> handler, string strPcIp = null)
         {
-            TcpListener listener = new TcpListener(IPAddress.Parse(PcIp), CLT_PORT);
+            TcpListener listener = new TcpListener(IPAddress.Parse(strPcIp ?? PcIp), CLT_PORT);
             listener.Start();
             new Thread(() =>
             {

@@ -119,6 +119,22 @@ namespace IxvoDor.Tests
         }
 
         [Fact]
+        public void ReportThatArrivesInTwoPartsIsStored()
+        {
+            ConsoleFixture.SendToConsole(ConsoleFixture.ClientMsg("TRI_UPDATE_MONINFO_FROM_CLT", null, string.Format(MON1, 1000, 83) + MON2), 40);
+            Assert.True(ConsoleFixture.WaitUntil(() => ConsoleFixture.ListRows().Any(r => r["BriValue"] == "83 100"), 20));
+        }
+
+        [Fact]
+        public void BrightnessWithoutMaximumIsListedAsStored()
+        {
+            ConsoleFixture.SendToConsole(ConsoleFixture.ClientMsg("TRI_UPDATE_MONINFO_FROM_CLT", null, string.Format(MON1, 1000, 40).Replace("40 100", "40") + MON2));
+            Assert.True(ConsoleFixture.WaitUntil(() => ConsoleFixture.ListRows().Any(r => r["BriValue"] == "40"), 20));
+            checkMonitor("MX241");
+            Assert.Equal("40%", Content.m_inst.m_monAllData.m_monAllSearchedList.Single(m => m.m_strModelName == "MX241").m_strBriValueCtm);
+        }
+
+        [Fact]
         public void UsageTimeMonthsAreStoredForThePowerReductionReport()
         {
             report(2000, 50);
@@ -203,6 +219,43 @@ namespace IxvoDor.Tests
             Assert.Equal(Properties.Resources.strOpePwr + "-" + Properties.Resources.strSuccess, row["LatestLog"]);
         }
 
+        /// <summary>Clicks OK of the ProgressForm once it is enabled, as the user ends an operation that timed out.</summary>
+        private System.Threading.Timer clickOkOnceEnabled()
+        {
+            return new System.Threading.Timer(state => fixture.OnUi(() =>
+            {
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
+                {
+                    if (f is ProgressForm && f.Controls["okButton"].Enabled) ((Button)f.Controls["okButton"]).PerformClick();
+                }
+                return 0;
+            }), null, 1000, 1000);
+        }
+
+        [Fact]
+        public void PcWhoseAddressBeginsWithTheConsolesIsReached()
+        {
+            // e.g. 127.0.0.20 beside the console's 127.0.0.2
+            string strPcIp = ConsoleFixture.ConsoleIp + "0";
+            ConsoleFixture.SendToConsole(ConsoleFixture.ClientMsg("TRI_UPDATE_MONINFO_FROM_CLT", null, string.Format(MON1, 1000, 82) + MON2, strPcIp));
+            Assert.True(ConsoleFixture.WaitUntil(() => ConsoleFixture.ListRows().Any(r => r["IpAds"] == strPcIp), 20));
+            checkMonitor("MX241");
+            System.Threading.Timer click = clickOkOnceEnabled();
+            try
+            {
+                using (new Listening(ConsoleFixture.FakeClient(req => ConsoleFixture.ClientMsg("ANS_OPE_MON_FROM_CLT", req.m_msgValueDic["DateTime"],
+                    "MODELNAME||MX241||SERIALNO||24A00001X||MONRESULT||True||OPEID||0020 E2||VALUE||0 1||", strPcIp), strPcIp)))
+                {
+                    Assert.Equal(DialogResult.OK, fixture.OnUi(() => new ProgressForm(ProgressId.OpePwr, 0).ShowDialog()));
+                }
+            }
+            finally
+            {
+                click.Dispose();
+                report(1000, 80);
+            }
+        }
+
         [Fact]
         public void OperationThatNobodyAnswersEndsInTimeout()
         {
@@ -211,14 +264,7 @@ namespace IxvoDor.Tests
             string strLog = ConsoleFixture.ListRows().Single(r => r["ModelName"] == "MX241")["LatestLog"];
             using (new Listening(ConsoleFixture.FakeClient(req => null)))
             {
-                System.Threading.Timer click = new System.Threading.Timer(state => fixture.OnUi(() =>
-                {
-                    foreach (Form f in Application.OpenForms.Cast<Form>().ToArray())
-                    {
-                        if (f is ProgressForm && f.Controls["okButton"].Enabled) ((Button)f.Controls["okButton"]).PerformClick();
-                    }
-                    return 0;
-                }), null, 1000, 1000);
+                System.Threading.Timer click = clickOkOnceEnabled();
                 DateTime start = DateTime.Now;
                 Assert.Equal(DialogResult.Cancel, fixture.OnUi(() => new ProgressForm(ProgressId.OpeKeylock, 1).ShowDialog()));
                 click.Dispose();

@@ -25,8 +25,7 @@ namespace IxvoDor.SysLogger
     {
       logger.Info(Resources.strMsgAplErr);
       MessageBox.Show(Resources.strMsgAplErr, Resources.strMsgTitleErr, MessageBoxButtons.OK, MessageBoxIcon.Error);
-      // Exit code 0 is used even though this path reports an error.
-      Environment.Exit(0); //アプリケーション終了
+      Environment.Exit(1); //アプリケーション終了
     }
   }
 }
