@@ -104,6 +104,7 @@ namespace BelvoTix
         {
             AboutBox aboutBox = new AboutBox();
             aboutBox.ShowDialog();
+            aboutBox.Dispose();
         }
 
         /// <summary>
@@ -137,6 +138,7 @@ namespace BelvoTix
                 {
                 }
             }
+            netConfForm.Dispose();
         }
 
         /// <summary>
@@ -176,6 +178,7 @@ namespace BelvoTix
                 {
                 }
             }
+            frmMouseConf.Dispose();
         }
 
         /// <summary>
@@ -191,6 +194,7 @@ namespace BelvoTix
                 // stored schedules, reopens with freshly loaded data. OK and Cancel end the loop.
                 regiScheForm = new RegiScheForm();
                 DialogResult ret = regiScheForm.ShowDialog();
+                regiScheForm.Dispose();
                 if (ret == DialogResult.OK)
                 {
                     break;

@@ -98,7 +98,7 @@ namespace BelvoTix
                 return;
             }
             int nPort;
-            if (!int.TryParse(svrPortTextBox.Text, out nPort) || nPort < 0 || nPort > 65535)
+            if (!int.TryParse(svrPortTextBox.Text, out nPort) || nPort < 1 || nPort > 65535)
             {
                 MessageBox.Show(Resources.strMsgWrongPort, Resources.strMsgTitleErr, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;

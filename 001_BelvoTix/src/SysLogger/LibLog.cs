@@ -27,7 +27,7 @@ namespace BelvoTix.SysLogger
         /// </summary>
         public static void quitApl()
         {
-            // Shows the error, then Environment.Exit ends the process with exit code 0. This
+            // Shows the error, then Environment.Exit ends the process with exit code 1. This
             // method never returns to its caller.
             MessageBox.Show(        Resources.strMsgAplErr,
                                     Resources.strMsgTitleErr,
@@ -35,7 +35,7 @@ namespace BelvoTix.SysLogger
                                     MessageBoxIcon.Error);
 
             // 強制的に終了
-            System.Environment.Exit(0);
+            System.Environment.Exit(1);
         }
     }
 
