@@ -12,19 +12,19 @@ namespace BelvoTix
         private string strOpeId;
 
         /// <summary> 操作値 </summary>
-        public int m_nVlaue
-        { get { return nVlaue; } set { nVlaue = value; } }
-        private int nVlaue;
+        public int m_nValue
+        { get { return nValue; } set { nValue = value; } }
+        private int nValue;
 
         /// <summary> 操作値の上限値 </summary>
-        public int m_nMaxVlaue
-        { get { return nMaxVlaue; } set { nMaxVlaue = value; } }
-        private int nMaxVlaue;
+        public int m_nMaxValue
+        { get { return nMaxValue; } set { nMaxValue = value; } }
+        private int nMaxValue;
 
         /// <summary> 操作値の下限値 </summary>
-        public int m_nMinVlaue
-        { get { return nMinVlaue; } set { nMinVlaue = value; } }
-        private int nMinVlaue;
+        public int m_nMinValue
+        { get { return nMinValue; } set { nMinValue = value; } }
+        private int nMinValue;
 
         /// <summary> 使用可否 </summary>
         public bool m_bResult
@@ -40,8 +40,8 @@ namespace BelvoTix
         /// </summary>
         public Ope()
         {
-            // All values start at zero and m_bResult starts false. Nothing here keeps m_nVlaue
-            // between m_nMinVlaue and m_nMaxVlaue, so callers must check the range.
+            // All values start at zero and m_bResult starts false. Nothing here keeps m_nValue
+            // between m_nMinValue and m_nMaxValue, so callers must check the range.
             init();
         }
 
@@ -51,9 +51,9 @@ namespace BelvoTix
         private void init()
         {
             this.m_strOpeId = string.Empty;
-            this.m_nVlaue = 0;
-            this.m_nMaxVlaue = 0;
-            this.m_nMinVlaue = 0;
+            this.m_nValue = 0;
+            this.m_nMaxValue = 0;
+            this.m_nMinValue = 0;
             this.m_bResult = false;
         }
     }
