@@ -143,18 +143,18 @@ namespace BelvoTix
                     break;
                 case ComparerMode.Day:
                     //曜日ソート今回独自
-                    string dayEx = itemx.SubItems[_column].Text;
-                    string dayEy = itemy.SubItems[_column].Text;
+                    string strDayX = itemx.SubItems[_column].Text;
+                    string strDayY = itemy.SubItems[_column].Text;
 
-                    LibSche.Day dayDecodeEx = LibSche.Day.Everyday;
+                    LibSche.Day dayEnumX = LibSche.Day.Everyday;
                     // If either day text fails to convert, result stays 0 and the two items count
                     // as equal. Otherwise the order follows the numeric values of LibSche.Day.
-                    if (LibSche.convDayStrCtm2Enum(dayEx, ref dayDecodeEx))
+                    if (LibSche.convDayStrCtm2Enum(strDayX, ref dayEnumX))
                     {
-                        LibSche.Day dayDecodeEy = LibSche.Day.Everyday;
-                        if(LibSche.convDayStrCtm2Enum(dayEy, ref dayDecodeEy))
+                        LibSche.Day dayEnumY = LibSche.Day.Everyday;
+                        if(LibSche.convDayStrCtm2Enum(strDayY, ref dayEnumY))
                         {
-                            result = (int)dayDecodeEx - (int)dayDecodeEy;
+                            result = (int)dayEnumX - (int)dayEnumY;
                         }
                     }
 

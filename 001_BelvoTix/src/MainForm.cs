@@ -85,7 +85,6 @@ namespace BelvoTix
             // Config.xml.
             reviveFromBk();
 
-            Content tmp = Content.m_inst;
             Content.m_inst.m_confData.loadFile();
         }
 

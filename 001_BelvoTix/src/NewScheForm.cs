@@ -183,15 +183,14 @@ namespace BelvoTix
             /* ----------------
                 重複チェック
              ---------------- */
-            bool bFlag = false; // false：重複なし、true：重複 
+            bool bDouble = false; // false：重複なし、true：重複 
 
             // strDay is display text and is compared against resource strings, while existing
             // entries are compared by their m_strDay enum name.
             string strDay = dayComboBox.Text;
-            decimal hour = hourNumericUpDown.Value;
             // Zero-padded to two digits to match the stored form, e.g. 7 becomes "07" and 12 stays
             // "12".
-            string strHour = hour.ToString().PadLeft(2, '0');
+            string strHour = hourNumericUpDown.Value.ToString().PadLeft(2, '0');
             string strMinute = minuteNumericUpDown.Value.ToString().PadLeft(2, '0');
 
             // The search stops at the first clash found.
@@ -218,7 +217,7 @@ namespace BelvoTix
                     if (strDay == Properties.Resources.strDayEveryday)
                     {
                         // Everyday overlaps every entry at the same time, whatever its day.
-                        bFlag = true;
+                        bDouble = true;
                         break;
                     }
                     // 月、土日
@@ -235,9 +234,9 @@ namespace BelvoTix
                             scheCtm.m_strDay == LibSche.Day.Fri.ToString() ||
                             scheCtm.m_strDay == LibSche.Day.Sat.ToString())
                         {
-                            // This break leaves the foreach, so bFlag stays true for the check
+                            // This break leaves the foreach, so bDouble stays true for the check
                             // below.
-                            bFlag = true;
+                            bDouble = true;
                             break;
                         }
                         else
@@ -260,7 +259,7 @@ namespace BelvoTix
                             scheCtm.m_strDay == LibSche.Day.Thu.ToString() ||
                             scheCtm.m_strDay == LibSche.Day.Fri.ToString())
                         {
-                            bFlag = true;
+                            bDouble = true;
                             break;
                         }
                         else
@@ -276,7 +275,7 @@ namespace BelvoTix
                         if (scheCtm.m_strDay == LibSche.Day.Everyday.ToString() ||
                             scheCtm.m_strDay == LibSche.Day.Sun.ToString())
                         {
-                            bFlag = true;
+                            bDouble = true;
                             break;
                         }
                         else
@@ -294,7 +293,7 @@ namespace BelvoTix
                             scheCtm.m_strDay == LibSche.Day.Mon_Fri.ToString() ||
                             scheCtm.m_strDay == LibSche.Day.Mon.ToString())
                         {
-                            bFlag = true;
+                            bDouble = true;
                             break;
                         }
                         else
@@ -310,7 +309,7 @@ namespace BelvoTix
                             scheCtm.m_strDay == LibSche.Day.Mon_Fri.ToString() ||
                             scheCtm.m_strDay == LibSche.Day.Tue.ToString())
                         {
-                            bFlag = true;
+                            bDouble = true;
                             break;
                         }
                         else
@@ -326,7 +325,7 @@ namespace BelvoTix
                             scheCtm.m_strDay == LibSche.Day.Mon_Fri.ToString() ||
                             scheCtm.m_strDay == LibSche.Day.Wed.ToString())
                         {
-                            bFlag = true;
+                            bDouble = true;
                             break;
                         }
                         else
@@ -342,7 +341,7 @@ namespace BelvoTix
                             scheCtm.m_strDay == LibSche.Day.Mon_Fri.ToString() ||
                             scheCtm.m_strDay == LibSche.Day.Thu.ToString())
                         {
-                            bFlag = true;
+                            bDouble = true;
                             break;
                         }
                         else
@@ -358,7 +357,7 @@ namespace BelvoTix
                             scheCtm.m_strDay == LibSche.Day.Mon_Fri.ToString() ||
                             scheCtm.m_strDay == LibSche.Day.Fri.ToString())
                         {
-                            bFlag = true;
+                            bDouble = true;
                             break;
                         }
                         else
@@ -374,7 +373,7 @@ namespace BelvoTix
                             scheCtm.m_strDay == LibSche.Day.Mon_Sat.ToString() ||
                             scheCtm.m_strDay == LibSche.Day.Sat.ToString())
                         {
-                            bFlag = true;
+                            bDouble = true;
                             break;
                         }
                         else
@@ -387,7 +386,7 @@ namespace BelvoTix
             /* ----------------
                 重複メッセージ
              ---------------- */
-            if (bFlag) // true：重複 
+            if (bDouble) // true：重複 
             {
                 // Returning without setting DialogResult keeps the dialog open for correction; the
                 // OK button has no DialogResult of its own.
