@@ -795,9 +795,9 @@ namespace ZenreLia
 
             // The outputs are cleared before any check so that a failed read never leaves stale
             // values in ope.
-            ope.m_nVlaue = 0;
-            ope.m_nMaxVlaue = 0;
-            ope.m_nMinVlaue = 0;
+            ope.m_nValue = 0;
+            ope.m_nMaxValue = 0;
+            ope.m_nMinValue = 0;
             ope.m_bResult = false;
 
             // m_strOpeId must be "page code" in hex separated by one space, for example "10 e8".
@@ -814,10 +814,10 @@ namespace ZenreLia
                     unValue = unMaxValue = unMinValue = 0;
                     if (this.getValue(usPage, bVcpCode, ref unValue, ref unMaxValue, false, true))
                     {
-                        ope.m_nVlaue = (int)unValue;
-                        ope.m_nMaxVlaue = (int)unMaxValue;
-                        // unMinValue is never filled by getValue, so m_nMinVlaue is always 0.
-                        ope.m_nMinVlaue = (int)unMinValue;
+                        ope.m_nValue = (int)unValue;
+                        ope.m_nMaxValue = (int)unMaxValue;
+                        // unMinValue is never filled by getValue, so m_nMinValue is always 0.
+                        ope.m_nMinValue = (int)unMinValue;
                         ope.m_bResult = true;
                         bRes = true;
                     }
@@ -849,8 +849,8 @@ namespace ZenreLia
                 {
                     var usPage = Convert.ToUInt16(arrStrID[0], 16);
                     var bVcpCode = Convert.ToByte(arrStrID[1], 16);
-                    // A negative m_nVlaue is reinterpreted as a large uint by this cast.
-                    var unValue = (uint)ope.m_nVlaue;
+                    // A negative m_nValue is reinterpreted as a large uint by this cast.
+                    var unValue = (uint)ope.m_nValue;
                     if (this.setValue(usPage, bVcpCode, unValue, false, true))
                     {
                         ope.m_bResult = true;
@@ -881,7 +881,7 @@ namespace ZenreLia
             // written are fixed.
             if (ope.GetPageAndVcpCode(ref usPageCode, ref bVcp))
             {
-                unValue = (uint)ope.m_nVlaue;
+                unValue = (uint)ope.m_nValue;
 
                 // If the monitor lists 0xE0/0xE3, brightness is written between writes of 1 and 2
                 // to that code, followed by a 0xF0/0xE3 write of 0 and a final 0xE0/0xE3 write of

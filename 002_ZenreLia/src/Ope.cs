@@ -18,21 +18,21 @@ namespace ZenreLia
         }
 
         private int nVlaue = 0;
-        public int m_nVlaue
+        public int m_nValue
         {
             get { return nVlaue; }
             set { nVlaue = value; }
         }
 
         private int nMaxVlaue = 0;
-        public int m_nMaxVlaue
+        public int m_nMaxValue
         {
             get { return nMaxVlaue; }
             set { nMaxVlaue = value; }
         }
 
         private int nMinVlaue = 0;
-        public int m_nMinVlaue
+        public int m_nMinValue
         {
             get { return nMinVlaue; }
             set { nMinVlaue = value; }
@@ -53,9 +53,9 @@ namespace ZenreLia
         private void init()
         {
             m_strOpeId = string.Empty;
-            m_nVlaue = 0;
-            m_nMaxVlaue = 0;
-            m_nMinVlaue = 0;
+            m_nValue = 0;
+            m_nMaxValue = 0;
+            m_nMinValue = 0;
             m_bResult = false;
         }
 

@@ -248,7 +248,7 @@ namespace ZenreLia
                                                     if (bEnablePowerControl == false)
                                                     {
                                                         // 電源モニタ構成情報と、判断の電源ON/OFF状態から、コントロール可能か得る。
-                                                        bLocalControl = MonitorPowerWithoutDDCCI.PowerChange(ope.m_nVlaue);
+                                                        bLocalControl = MonitorPowerWithoutDDCCI.PowerChange(ope.m_nValue);
                                                         bResultPowerControl = bLocalControl;
                                                         bEnablePowerControl = true;
                                                     }
@@ -260,11 +260,11 @@ namespace ZenreLia
                                                     if (bLocalControl == true)
                                                     {
                                                         //電源系 0:OFF 1:ON
-                                                        if (ope.m_nVlaue == 0) //off
+                                                        if (ope.m_nValue == 0) //off
                                                         {
                                                             bDo = true;
                                                         }
-                                                        else if (ope.m_nVlaue == 1) //on
+                                                        else if (ope.m_nValue == 1) //on
                                                         {
                                                             bDo = doDdciSetPower(mon, ope);
                                                         }
@@ -276,13 +276,13 @@ namespace ZenreLia
                                                         {
                                                             if (mon.m_opeData.m_opeList[nOwn].m_strOpeId == ope.m_strOpeId)
                                                             {
-                                                                mon.m_opeData.m_opeList[nOwn].m_nVlaue = ope.m_nVlaue;
+                                                                mon.m_opeData.m_opeList[nOwn].m_nValue = ope.m_nValue;
                                                                 break;
                                                             }
                                                         }
 
                                                         if (ope.m_strOpeId == "0020 E2" &&
-                                                            ope.m_nVlaue == 0)
+                                                            ope.m_nValue == 0)
                                                         {
                                                             if ((Content.m_inst.m_confData.m_bMousePwrOn == true) &&
                                                                 (Content.m_inst.m_mouseHook.offMousePwr() == true) &&
@@ -292,7 +292,7 @@ namespace ZenreLia
                                                             }
                                                         }
                                                         else if (ope.m_strOpeId == "0020 E2" &&
-                                                            ope.m_nVlaue == 1)
+                                                            ope.m_nValue == 1)
                                                         {
                                                             if (Content.m_inst.m_mouseHook.offMousePwr() == true)
                                                             {
@@ -317,7 +317,7 @@ namespace ZenreLia
                                                     if (bEnablePowerControl == false)
                                                     {
                                                         // 電源モニタ構成情報と、判断の電源ON/OFF状態から、コントロール可能か得る。
-                                                        bLocalControl = MonitorPowerWithoutDDCCI.PowerChange(ope.m_nVlaue);
+                                                        bLocalControl = MonitorPowerWithoutDDCCI.PowerChange(ope.m_nValue);
                                                         bResultPowerControl = bLocalControl;
                                                         bEnablePowerControl = true;
                                                     }
@@ -338,7 +338,7 @@ namespace ZenreLia
                                                         {
                                                             if (mon.m_opeData.m_opeList[nOwn].m_strOpeId == ope.m_strOpeId)
                                                             {
-                                                                mon.m_opeData.m_opeList[nOwn].m_nVlaue = ope.m_nVlaue;
+                                                                mon.m_opeData.m_opeList[nOwn].m_nValue = ope.m_nValue;
                                                                 break;
                                                             }
                                                         }
@@ -431,7 +431,7 @@ namespace ZenreLia
                         {
                             Ope ope1 = new Ope();
                             ope1.m_strOpeId = "0020 E2";
-                            ope1.m_nVlaue = 1; //電源ON
+                            ope1.m_nValue = 1; //電源ON
 
                             if (doDdciSetPower(mon, ope1) == true)
                             {
@@ -705,7 +705,7 @@ namespace ZenreLia
 
                             TeleMsgOpe teleMsgOpe = new TeleMsgOpe();
                             teleMsgOpe.m_opeValueDic["OpeId"] = ope.m_strOpeId;
-                            teleMsgOpe.m_opeValueDic["Value"] = ope.m_nVlaue.ToString() + " " + ope.m_nMaxVlaue.ToString();
+                            teleMsgOpe.m_opeValueDic["Value"] = ope.m_nValue.ToString() + " " + ope.m_nMaxValue.ToString();
 
                             teleMsgMon.m_teleMsgOpeList.Add(teleMsgOpe);
                         }
@@ -859,14 +859,14 @@ namespace ZenreLia
                                 string[] array = ope.m_opeValueDic["Value"].Split(' ');
                                 if ((array.Length == 2) && (int.TryParse(array[0], out nValue) == true))
                                 {
-                                    scheOpe.m_nVlaue = nValue;
+                                    scheOpe.m_nValue = nValue;
                                 }
                             }
                             else
                             {
                                 if (int.TryParse(ope.m_opeValueDic["Value"], out nValue) == true)
                                 {
-                                    scheOpe.m_nVlaue = nValue;
+                                    scheOpe.m_nValue = nValue;
                                 }
                             }
 
@@ -992,14 +992,14 @@ namespace ZenreLia
                                     string[] array = teleMsgOpe.m_opeValueDic["Value"].Split(' ');
                                     if ((array.Length == 2) && (int.TryParse(array[0], out nValue) == true))
                                     {
-                                        ope.m_nVlaue = nValue;
+                                        ope.m_nValue = nValue;
                                     }
                                 }
                                 else
                                 {
                                     if (int.TryParse(teleMsgOpe.m_opeValueDic["Value"], out nValue) == true)
                                     {
-                                        ope.m_nVlaue = nValue;
+                                        ope.m_nValue = nValue;
                                     }
                                 }
 
@@ -1013,7 +1013,7 @@ namespace ZenreLia
                                         if (bCheckPwrResultBuf == false)
                                         {
                                             // 電源モニタ構成情報と、判断の電源ｏｎ／ｏｆｆ状態から、コントロール可能か得る。
-                                            bLocalControl = MonitorPowerWithoutDDCCI.PowerChange(ope.m_nVlaue);
+                                            bLocalControl = MonitorPowerWithoutDDCCI.PowerChange(ope.m_nValue);
                                             bCheckPwrResult = bLocalControl;
                                             bCheckPwrResultBuf = true;
                                         }
@@ -1025,11 +1025,11 @@ namespace ZenreLia
                                         if (bLocalControl == true)
                                         {
                                             //電源系 0:Off 1:On
-                                            if (ope.m_nVlaue == 0) //off
+                                            if (ope.m_nValue == 0) //off
                                             {
                                                 bResult = true;
                                             }
-                                            else if (ope.m_nVlaue == 1) //on
+                                            else if (ope.m_nValue == 1) //on
                                             {
                                                 bResult = doDdciSetPower(mon, ope);
                                             }
@@ -1046,7 +1046,7 @@ namespace ZenreLia
                                         //色指定の取得が0以外なら、オートではないので変更する必要はない。
                                         Ope ope2 = new Ope();
                                         ope2.m_strOpeId = "00E0 E2";
-                                        ope2.m_nVlaue = 0;
+                                        ope2.m_nValue = 0;
                                         bResult = doDdciSetAutoEcoView(mon, ope2);
 
                                         Que.QueId queIdBuf = Que.QueId.DoSche;
@@ -1077,7 +1077,7 @@ namespace ZenreLia
                                     {
                                         if (mon.m_opeData.m_opeList[nOwn].m_strOpeId == ope.m_strOpeId)
                                         {
-                                            mon.m_opeData.m_opeList[nOwn].m_nVlaue = ope.m_nVlaue;
+                                            mon.m_opeData.m_opeList[nOwn].m_nValue = ope.m_nValue;
                                             break;
                                         }
 
@@ -1097,7 +1097,7 @@ namespace ZenreLia
                                     //ユーザーソフトの電源ON/OFFの（0020,E2）操作も行う。
 
                                     if (ope.m_strOpeId == "0020 E2" &&
-                                        ope.m_nVlaue == 0)
+                                        ope.m_nValue == 0)
                                     {
                                         if ((Content.m_inst.m_confData.m_bMousePwrOn == true) &&
                                             (Content.m_inst.m_mouseHook.offMousePwr() == true) &&
@@ -1107,7 +1107,7 @@ namespace ZenreLia
                                         }
                                     }
                                     else if (ope.m_strOpeId == "0020 E2" &&
-                                        ope.m_nVlaue == 1)
+                                        ope.m_nValue == 1)
                                     {
                                         if (Content.m_inst.m_mouseHook.offMousePwr() == true)
                                         {
@@ -1151,14 +1151,14 @@ namespace ZenreLia
                                     string[] array = teleMsgOpe.m_opeValueDic["Value"].Split(' ');
                                     if ((array.Length == 2) && (int.TryParse(array[0], out nValue) == true))
                                     {
-                                        ope.m_nVlaue = nValue;
+                                        ope.m_nValue = nValue;
                                     }
                                 }
                                 else
                                 {
                                     if (int.TryParse(teleMsgOpe.m_opeValueDic["Value"], out nValue) == true)
                                     {
-                                        ope.m_nVlaue = nValue;
+                                        ope.m_nValue = nValue;
                                     }
                                 }
 
@@ -1172,7 +1172,7 @@ namespace ZenreLia
                                     if (bCheckPwrResultBuf == false)
                                     {
                                         // 電源モニタ構成情報と、判断の電源ｏｎ／ｏｆｆ状態から、コントロール可能か得る。
-                                        bLocalControl = MonitorPowerWithoutDDCCI.PowerChange(ope.m_nVlaue);
+                                        bLocalControl = MonitorPowerWithoutDDCCI.PowerChange(ope.m_nValue);
                                         bCheckPwrResult = bLocalControl;
                                         bCheckPwrResultBuf = true;
                                     }
@@ -1189,7 +1189,7 @@ namespace ZenreLia
                                             {
                                                 if (mon.m_opeData.m_opeList[nOwn].m_strOpeId == ope.m_strOpeId)
                                                 {
-                                                    mon.m_opeData.m_opeList[nOwn].m_nVlaue = ope.m_nVlaue;
+                                                    mon.m_opeData.m_opeList[nOwn].m_nValue = ope.m_nValue;
                                                     break;
                                                 }
 
@@ -1370,7 +1370,7 @@ namespace ZenreLia
                 if (ret == true)
                 {
                     //制御対象VCPコードの値
-                    int nTarVcpVal = ope.m_nVlaue;
+                    int nTarVcpVal = ope.m_nValue;
                     ret = false;
 
                     OpeMonInfo opeMonInfo = new OpeMonInfo();
@@ -1571,14 +1571,14 @@ namespace ZenreLia
                                 string[] array = teleMsgOpe.m_opeValueDic["Value"].Split(' ');
                                 if ((array.Length == 2) && (int.TryParse(array[0], out nValue) == true))
                                 {
-                                    ope.m_nVlaue = nValue;
+                                    ope.m_nValue = nValue;
                                 }
                             }
                             else
                             {
                                 if (int.TryParse(teleMsgOpe.m_opeValueDic["Value"], out nValue) == true)
                                 {
-                                    ope.m_nVlaue = nValue;
+                                    ope.m_nValue = nValue;
                                 }
                             }
 
@@ -1586,7 +1586,7 @@ namespace ZenreLia
                             {
                                 if (mon.m_opeData.m_opeList[nOwn].m_strOpeId == ope.m_strOpeId)
                                 {
-                                    mon.m_opeData.m_opeList[nOwn].m_nVlaue = ope.m_nVlaue;
+                                    mon.m_opeData.m_opeList[nOwn].m_nValue = ope.m_nValue;
                                     break;
                                 }
 

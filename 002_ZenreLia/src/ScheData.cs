@@ -182,25 +182,25 @@ namespace ZenreLia
                                     if (strValue != string.Empty)
                                     {
                                         //1 000(強) ==>  1
-                                        string strVlaue = string.Empty;
+                                        string strCurValue = string.Empty;
                                         if (strValue.Contains(" "))     //半角スペース
                                         {
                                             char[] delim = { ' ' };
                                             string[] strSplit = strValue.Split(delim);
                                             if (2 == strSplit.Length)
                                             {
-                                                strVlaue = strSplit[0];
+                                                strCurValue = strSplit[0];
                                             }
                                         }
                                         else
                                         {
-                                            strVlaue = strValue;
+                                            strCurValue = strValue;
                                         }
 
                                         int nTemp = 0;
-                                        if (int.TryParse(strVlaue, out nTemp))
+                                        if (int.TryParse(strCurValue, out nTemp))
                                         {
-                                            ope.m_nVlaue = nTemp;
+                                            ope.m_nValue = nTemp;
                                         }
 
                                     }
@@ -335,8 +335,8 @@ namespace ZenreLia
                                         string strOpeId = ope.m_strOpeId;
                                         writer.WriteElementString("Id", strOpeId);
 
-                                        string strVlaue = ope.m_nVlaue.ToString();
-                                        writer.WriteElementString("Value", strVlaue);
+                                        string strValue = ope.m_nValue.ToString();
+                                        writer.WriteElementString("Value", strValue);
 
                                         writer.WriteEndElement();
                                     }

@@ -172,7 +172,7 @@ namespace ZenreLia
 							// Each value is stored as "current max" separated by one space, e.g.
 							// value 30 with max 100 gives "30 100"; a repeated ope ID overwrites
 							// the earlier entry.
-							temp[ope.m_strOpeId] = ope.m_nVlaue.ToString() + " " + ope.m_nMaxVlaue.ToString();
+							temp[ope.m_strOpeId] = ope.m_nValue.ToString() + " " + ope.m_nMaxValue.ToString();
 						}
 						valueList.Add(temp);
 
@@ -366,32 +366,32 @@ namespace ZenreLia
 								{
 									// Hour times minute stays within 0..1357, well inside the
 									// 0..65535 range set next.
-									ope.m_nVlaue = DateTime.Now.Hour * DateTime.Now.Minute;
-									ope.m_nMaxVlaue = 65535;
-									ope.m_nMinVlaue = 0;
+									ope.m_nValue = DateTime.Now.Hour * DateTime.Now.Minute;
+									ope.m_nMaxValue = 65535;
+									ope.m_nMinValue = 0;
 									ope.m_bResult = true;
 								}
 								else if (n == 1)
 								{
-									ope.m_nVlaue = DateTime.Now.Minute % 2;
-									ope.m_nMaxVlaue = 1;
-									ope.m_nMinVlaue = 0;
+									ope.m_nValue = DateTime.Now.Minute % 2;
+									ope.m_nMaxValue = 1;
+									ope.m_nMinValue = 0;
 									ope.m_bResult = true;
 								}
 								else if (n == 2)
 								{
-									ope.m_nVlaue = DateTime.Now.Second % 2;
-									ope.m_nMaxVlaue = 1;
-									ope.m_nMinVlaue = 0;
+									ope.m_nValue = DateTime.Now.Second % 2;
+									ope.m_nMaxValue = 1;
+									ope.m_nMinValue = 0;
 									ope.m_bResult = true;
 								}
                                 else if(n == 3)
                                 {
                                     // Multiplication runs before %, so this is (minute * second) %
                                     // 200, giving 0..199.
-                                    ope.m_nVlaue = DateTime.Now.Minute * DateTime.Now.Second % 200;
-                                    ope.m_nMaxVlaue = 200;
-                                    ope.m_nMinVlaue = 0;
+                                    ope.m_nValue = DateTime.Now.Minute * DateTime.Now.Second % 200;
+                                    ope.m_nMaxValue = 200;
+                                    ope.m_nMinValue = 0;
                                     ope.m_bResult = true;
                                 }
 								n++;

@@ -31,7 +31,7 @@ namespace ZenreLia.Tests
         {
             Ope ope = new Ope();
             ope.m_strOpeId = strOpeId;
-            ope.m_nVlaue = nValue;
+            ope.m_nValue = nValue;
             OpeMonInfo info = new OpeMonInfo();
             info.Init(mon, ope, type);
             return OpeMonProc.OperationMonitor(info, 60000) == OpeMonInfo.SUCCESS && OpeMonProc.DeserializeParam().m_targetMon.m_bSuccess;
@@ -47,8 +47,8 @@ namespace ZenreLia.Tests
             Assert.Equal(new[] { "MX241", "24A00001X", "HWP" }, new[] { ext.m_strModelName, ext.m_strSerialNo, ext.m_strManufactureID });
             Assert.True(ext.m_bDdcciExSup && ext.m_bDdcciStdSup && !ext.m_bUnsupportDDCCIMonitor);
             Assert.True(ext.IsSupportGetPageVcp(0xE0, 0xE3));
-            Assert.Equal(1234, value(ext, "0000 C0").m_nVlaue);
-            Assert.Equal(100, value(ext, "0000 10").m_nMaxVlaue);
+            Assert.Equal(1234, value(ext, "0000 C0").m_nValue);
+            Assert.Equal(100, value(ext, "0000 10").m_nMaxValue);
             Assert.All(ext.m_opeData.m_opeList, o => Assert.True(o.m_bResult));
             // the standard one: identity from its EDID
             Assert.Equal(new[] { "ST190", "ST7700042", "ACR" }, new[] { std.m_strModelName, std.m_strSerialNo, std.m_strManufactureID });
@@ -64,8 +64,8 @@ namespace ZenreLia.Tests
                 Assert.True(operate(ext, "0020 E2", 0, OpeMonInfo.OPE_TYPE.POWER));
                 Assert.True(operate(ext, "0000 10", 30, OpeMonInfo.OPE_TYPE.BRIGHTNESS));
                 Mon again = search().m_monList[0];
-                Assert.Equal(0, value(again, "0020 E2").m_nVlaue);
-                Assert.Equal(30, value(again, "0000 10").m_nVlaue);
+                Assert.Equal(0, value(again, "0020 E2").m_nValue);
+                Assert.Equal(30, value(again, "0000 10").m_nValue);
                 // a value the monitor does not take fails
                 Assert.False(operate(ext, "0000 10", 500, OpeMonInfo.OPE_TYPE.BRIGHTNESS_STD));
             }

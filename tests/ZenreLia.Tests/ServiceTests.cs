@@ -86,7 +86,7 @@ namespace ZenreLia.Tests
             Assert.Equal(LibSche.Day.Sat, scheData.m_scheList[1].m_day);
             Assert.Equal(19, scheData.m_scheList[1].m_nHour);
             Assert.True(scheData.m_scheList[1].m_bOnce);
-            Assert.Equal(0, scheData.m_scheList[1].m_opeData.m_opeList[0].m_nVlaue);
+            Assert.Equal(0, scheData.m_scheList[1].m_opeData.m_opeList[0].m_nValue);
         }
 
         [Fact]
