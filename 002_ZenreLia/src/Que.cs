@@ -115,10 +115,10 @@ namespace ZenreLia
         {
             bool ret = false;
 
-            DayOfWeek strWeek = m_dateTime.DayOfWeek;
+            DayOfWeek dayOfWeek = m_dateTime.DayOfWeek;
             int nHour = m_dateTime.Hour;
             int nMinute = m_dateTime.Minute;
-            string strDateTime = strWeek.ToString() + ":" + nHour.ToString() + ":" + nMinute.ToString();
+            string strDateTime = dayOfWeek.ToString() + ":" + nHour.ToString() + ":" + nMinute.ToString();
             if (strDateTime == Content.m_inst.m_queData.m_strDateTime)
             {
                 // 前回実行した時刻と同じの場合、何もしないで処理を終了。
@@ -138,7 +138,7 @@ namespace ZenreLia
 
                         // 実行する曜日かどうか判断。
                         bool bSche = false;
-                        switch (strWeek)
+                        switch (dayOfWeek)
                         {
                             case DayOfWeek.Sunday:
                                 if (sche.m_day == LibSche.Day.Sun ||
@@ -266,7 +266,7 @@ namespace ZenreLia
                                                         }
                                                         else if (ope.m_nValue == 1) //on
                                                         {
-                                                            bDo = doDdciSetPower(mon, ope);
+                                                            bDo = doDdcciSetPower(mon, ope);
                                                         }
                                                     }
 
@@ -429,11 +429,11 @@ namespace ZenreLia
                         // ＤＤＣＣＩ拡張コマンドをサポートすることかどうかをチェック
                         if (mon.m_bDdcciExSup == true)
                         {
-                            Ope ope1 = new Ope();
-                            ope1.m_strOpeId = "0020 E2";
-                            ope1.m_nValue = 1; //電源ON
+                            Ope opePwrOn = new Ope();
+                            opePwrOn.m_strOpeId = "0020 E2";
+                            opePwrOn.m_nValue = 1; //電源ON
 
-                            if (doDdciSetPower(mon, ope1) == true)
+                            if (doDdcciSetPower(mon, opePwrOn) == true)
                             {
                                 if (Content.m_inst.m_mouseHook.offMousePwr() == true)
                                 {
@@ -851,13 +851,12 @@ namespace ZenreLia
 
                         if (ope.m_opeValueDic.ContainsKey("Value"))
                         {
-                            string strValue = ope.m_opeValueDic["Value"];
                             int nValue = 0;
 
                             if (ope.m_opeValueDic["Value"].Contains(" "))
                             {
-                                string[] array = ope.m_opeValueDic["Value"].Split(' ');
-                                if ((array.Length == 2) && (int.TryParse(array[0], out nValue) == true))
+                                string[] arrStrValue = ope.m_opeValueDic["Value"].Split(' ');
+                                if ((arrStrValue.Length == 2) && (int.TryParse(arrStrValue[0], out nValue) == true))
                                 {
                                     scheOpe.m_nValue = nValue;
                                 }
@@ -989,8 +988,8 @@ namespace ZenreLia
                                 //　(0020,E1),(0060,14),(00CA,B)は表示する時に使用する２桁分が最初に格納されている。
                                 if (ope.m_strOpeId.Contains(" "))
                                 {
-                                    string[] array = teleMsgOpe.m_opeValueDic["Value"].Split(' ');
-                                    if ((array.Length == 2) && (int.TryParse(array[0], out nValue) == true))
+                                    string[] arrStrValue = teleMsgOpe.m_opeValueDic["Value"].Split(' ');
+                                    if ((arrStrValue.Length == 2) && (int.TryParse(arrStrValue[0], out nValue) == true))
                                     {
                                         ope.m_nValue = nValue;
                                     }
@@ -1031,7 +1030,7 @@ namespace ZenreLia
                                             }
                                             else if (ope.m_nValue == 1) //on
                                             {
-                                                bResult = doDdciSetPower(mon, ope);
+                                                bResult = doDdcciSetPower(mon, ope);
                                             }
                                         }
                                         else //操作不可
@@ -1044,13 +1043,12 @@ namespace ZenreLia
                                         //0000,10が変わると0060,E1(色指定の取得)が0になる。
                                         //Autoモードになり、自動調整されICm_Datasの最大・現在値も変わる。そしてVCPの値も変わる。
                                         //色指定の取得が0以外なら、オートではないので変更する必要はない。
-                                        Ope ope2 = new Ope();
-                                        ope2.m_strOpeId = "00E0 E2";
-                                        ope2.m_nValue = 0;
-                                        bResult = doDdciSetAutoEcoView(mon, ope2);
+                                        Ope opeAutoEcoViewOff = new Ope();
+                                        opeAutoEcoViewOff.m_strOpeId = "00E0 E2";
+                                        opeAutoEcoViewOff.m_nValue = 0;
+                                        bResult = doDdcciSetAutoEcoView(mon, opeAutoEcoViewOff);
 
-                                        Que.QueId queIdBuf = Que.QueId.DoSche;
-                                        queIdBuf = m_queId;
+                                        Que.QueId queIdBuf = m_queId;
                                         m_queId = QueId.TriUpdateMonInfo;
                                         if (updateMonInfo() == true)
                                         {
@@ -1062,12 +1060,12 @@ namespace ZenreLia
                                     }
                                     else if (ope.m_strOpeId == "00E0 E2") //オートモード操作
                                     {
-                                        bResult = doDdciSetAutoEcoView(mon, ope);
+                                        bResult = doDdcciSetAutoEcoView(mon, ope);
 
                                     }
                                     else //キーロック、操作設定など
                                     {
-                                        bResult = doDdciSetKeylock(mon, ope);   //インジケータ操作含む
+                                        bResult = doDdcciSetKeylock(mon, ope);   //インジケータ操作含む
                                     }
                                 //終了
 
@@ -1148,8 +1146,8 @@ namespace ZenreLia
                                 //　(0020,E1),(0060,14),(00CA,B)は表示する時に使用する２桁分が最初に格納されている。
                                 if (ope.m_strOpeId.Contains(" "))
                                 {
-                                    string[] array = teleMsgOpe.m_opeValueDic["Value"].Split(' ');
-                                    if ((array.Length == 2) && (int.TryParse(array[0], out nValue) == true))
+                                    string[] arrStrValue = teleMsgOpe.m_opeValueDic["Value"].Split(' ');
+                                    if ((arrStrValue.Length == 2) && (int.TryParse(arrStrValue[0], out nValue) == true))
                                     {
                                         ope.m_nValue = nValue;
                                     }
@@ -1255,13 +1253,9 @@ namespace ZenreLia
         /// <returns>
         /// このメソッドは 処理結果です。
         /// </returns>
-        private bool doDdciSetPower(Mon mon, Ope ope)
+        private bool doDdcciSetPower(Mon mon, Ope ope)
         {
-            bool result = false;
-
-            result = doDdciSetProc( mon,  ope, OpeMonInfo.OPE_TYPE.POWER);
-
-            return result;
+            return doDdcciSetProc( mon,  ope, OpeMonInfo.OPE_TYPE.POWER);
         }
 
 
@@ -1277,13 +1271,9 @@ namespace ZenreLia
         /// <returns>
         /// このメソッドは 処理結果です。
         /// </returns>
-        private bool doDdciSetAutoEcoView(Mon mon, Ope ope)
+        private bool doDdcciSetAutoEcoView(Mon mon, Ope ope)
         {
-            bool result = false;
-
-            result = doDdciSetProc(mon, ope, OpeMonInfo.OPE_TYPE.ECOVIEW);
-
-            return result;
+            return doDdcciSetProc(mon, ope, OpeMonInfo.OPE_TYPE.ECOVIEW);
         }
 
 
@@ -1307,11 +1297,11 @@ namespace ZenreLia
 
             if (bLocalSup == true)
             {
-                result = doDdciSetProc(mon, ope, OpeMonInfo.OPE_TYPE.BRIGHTNESS);
+                result = doDdcciSetProc(mon, ope, OpeMonInfo.OPE_TYPE.BRIGHTNESS);
             }
             else
             {
-                result = doDdciSetProc(mon, ope, OpeMonInfo.OPE_TYPE.BRIGHTNESS_STD);
+                result = doDdcciSetProc(mon, ope, OpeMonInfo.OPE_TYPE.BRIGHTNESS_STD);
             }
 
             return result;
@@ -1330,13 +1320,9 @@ namespace ZenreLia
         /// <returns>
         /// このメソッドは 処理結果です。
         /// </returns>
-        private bool doDdciSetKeylock(Mon mon, Ope ope)
+        private bool doDdcciSetKeylock(Mon mon, Ope ope)
         {
-            bool result = false;
-
-            result = doDdciSetProc(mon, ope, OpeMonInfo.OPE_TYPE.KEYLOCK);
-
-            return result;
+            return doDdcciSetProc(mon, ope, OpeMonInfo.OPE_TYPE.KEYLOCK);
         }
 
 
@@ -1355,7 +1341,7 @@ namespace ZenreLia
         /// <returns>
         /// このメソッドは 処理結果です。
         /// </returns>
-        private bool doDdciSetProc(
+        private bool doDdcciSetProc(
             Mon mon,
             Ope ope,
             OpeMonInfo.OPE_TYPE type)
@@ -1364,13 +1350,11 @@ namespace ZenreLia
 
             try
             {
-                UInt16 nuintPageVal = 0;
-                byte nbatVcpCode = 0;
-                ret = ope.GetPageAndVcpCode(ref nuintPageVal, ref nbatVcpCode);
+                UInt16 usPageCode = 0;
+                byte bVcpCode = 0;
+                ret = ope.GetPageAndVcpCode(ref usPageCode, ref bVcpCode);
                 if (ret == true)
                 {
-                    //制御対象VCPコードの値
-                    int nTarVcpVal = ope.m_nValue;
                     ret = false;
 
                     OpeMonInfo opeMonInfo = new OpeMonInfo();
@@ -1385,9 +1369,8 @@ namespace ZenreLia
                     int nResult = OpeMonProc.OperationMonitor(opeMonInfo, nTimeout);
                     if (nResult == 0)
                     {
-                        OpeMonInfo xmlOpeMonInfo = null;
-                        xmlOpeMonInfo = OpeMonProc.DeserializeParam();
-                        ret = xmlOpeMonInfo.m_targetMon.m_bSuccess;
+                        OpeMonInfo resultOpeMonInfo = OpeMonProc.DeserializeParam();
+                        ret = resultOpeMonInfo.m_targetMon.m_bSuccess;
                     }
                 }
             }
@@ -1568,8 +1551,8 @@ namespace ZenreLia
                             //　(0020,E1),(0060,14),(00CA,B)は表示する時に使用する２桁分が最初に格納されている。
                             if (ope.m_strOpeId.Contains(" "))
                             {
-                                string[] array = teleMsgOpe.m_opeValueDic["Value"].Split(' ');
-                                if ((array.Length == 2) && (int.TryParse(array[0], out nValue) == true))
+                                string[] arrStrValue = teleMsgOpe.m_opeValueDic["Value"].Split(' ');
+                                if ((arrStrValue.Length == 2) && (int.TryParse(arrStrValue[0], out nValue) == true))
                                 {
                                     ope.m_nValue = nValue;
                                 }
@@ -1641,10 +1624,10 @@ namespace ZenreLia
         {
             bool ret = false;
 
-            DayOfWeek strWeek = m_dateTime.DayOfWeek;
+            DayOfWeek dayOfWeek = m_dateTime.DayOfWeek;
             int nHour = m_dateTime.Hour;
             int nMinute = m_dateTime.Minute;
-            string strDateTime = strWeek.ToString() + ":" + nHour.ToString() + ":" + nMinute.ToString();
+            string strDateTime = dayOfWeek.ToString() + ":" + nHour.ToString() + ":" + nMinute.ToString();
             if (strDateTime == Content.m_inst.m_queData.m_strDateTime)
             {
                 // 前回実行した時刻と同じの場合、何もしないで処理を終了。
@@ -1664,7 +1647,7 @@ namespace ZenreLia
 
                         // 実行する曜日かどうか判断。
                         bool bSche = false;
-                        switch (strWeek)
+                        switch (dayOfWeek)
                         {
                             case DayOfWeek.Sunday:
                                 if (sche.m_day == LibSche.Day.Sun ||
