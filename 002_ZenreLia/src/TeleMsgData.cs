@@ -90,16 +90,14 @@ namespace ZenreLia
         // 初期化
         private void init()
         {
-            Queue queueSndTemp = new Queue();
             // Wrapped with Queue.Synchronized so single Enqueue and Dequeue calls are thread-safe.
             // Checking Count and then dequeuing is still two steps and needs the queue's SyncRoot
             // lock to act as one.
-            m_sndTeleMsgQueue = Queue.Synchronized(queueSndTemp);
+            m_sndTeleMsgQueue = Queue.Synchronized(new Queue());
             
             // Messages received from the server get their own queue, separate from the outgoing
             // one.
-            Queue queueRcvTemp = new Queue();
-            m_rcvTeleMsgQueue = Queue.Synchronized(queueRcvTemp);
+            m_rcvTeleMsgQueue = Queue.Synchronized(new Queue());
         }
 
     }
