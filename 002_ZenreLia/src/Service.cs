@@ -105,8 +105,7 @@ namespace ZenreLia
 		/// </summary>
 		public bool HasDdcciExSupportMonitor {
 			get {
-				bool ret = this.pcInfo.HasDdcciExSupportMonitor;
-				return ret;
+				return this.pcInfo.HasDdcciExSupportMonitor;
 			}
 		}
 
@@ -115,8 +114,7 @@ namespace ZenreLia
 				// Treated as a logged-on user when any process named "explorer" is running, in any
 				// session.
 				System.Diagnostics.Process[] proList = System.Diagnostics.Process.GetProcessesByName("explorer");
-				bool ret = (proList.Length > 0) ? true : false;
-				return ret;
+				return proList.Length > 0;
 			}
 		}
 
@@ -206,18 +204,18 @@ namespace ZenreLia
 			{
 
 				
-				OpeMonInfo OpeInfo = new OpeMonInfo();
+				OpeMonInfo opeMonInfo = new OpeMonInfo();
 
 				// 操作値を取得
-				OpeInfo.InitSearch();
+				opeMonInfo.InitSearch();
 				int monTimeout = Content.m_inst.m_confData.m_nMonProcWaitTimeout;
-				exitCode = OpeMonProc.OperationMonitor(OpeInfo, monTimeout);
+				exitCode = OpeMonProc.OperationMonitor(opeMonInfo, monTimeout);
 
 
 				if (exitCode == 0)
 				{
-					OpeMonInfo OpeMonRes = OpeMonProc.DeserializeParam();
-					bRet = OpeMonRes.m_targetMon.m_bSuccess;
+					OpeMonInfo resultOpeMonInfo = OpeMonProc.DeserializeParam();
+					bRet = resultOpeMonInfo.m_targetMon.m_bSuccess;
 					if (bRet)
 					{
 						// A successful monitor result alone is not enough; the deserialized PcInfo

@@ -124,10 +124,8 @@ namespace ZenreLia
 			m_reflectBackgroundWorker = new BackgroundWorker();
 			m_reflectBackgroundWorker.DoWork += new DoWorkEventHandler(reflectBackgroundWorker_DoWork);
 
-			Queue sndq = new Queue();
-			m_sndTransQueue = Queue.Synchronized(sndq);
-			Queue rcvq = new Queue();
-			m_rcvTransQueue = Queue.Synchronized(rcvq);
+			m_sndTransQueue = Queue.Synchronized(new Queue());
+			m_rcvTransQueue = Queue.Synchronized(new Queue());
 			
 			m_tcpListener = null;
 			
@@ -161,7 +159,7 @@ namespace ZenreLia
 					if (Content.m_inst.m_confData.m_bUseHost)
 					{
 						// ホストPc名指定なら確認してから送信
-						strToIpAds = (new IPAddress((long)0)).ToString();
+						strToIpAds = IPAddress.Any.ToString();
 						IPHostEntry IPHost = new IPHostEntry();
 						try
 						{
