@@ -123,9 +123,7 @@ namespace ZenreLia
             // size, not the managed one.
             miex.cbSize = (uint)Marshal.SizeOf(miex);
 
-            bool bRes = GetMonitorInfo(unHnd, ref miex);
-
-            return bRes;
+            return GetMonitorInfo(unHnd, ref miex);
         }
 
         [DllImport("user32.dll")]
@@ -136,8 +134,7 @@ namespace ZenreLia
             // calls that reuse the struct.
             displayDevice.cb = Marshal.SizeOf(displayDevice);
             uint dwFlags = 0;
-            bool bRes = EnumDisplayDevices(deviceName, iDevNum, ref displayDevice, dwFlags);
-            return bRes;
+            return EnumDisplayDevices(deviceName, iDevNum, ref displayDevice, dwFlags);
         }
         public static bool IsAttachedToDesktop(DISPLAY_DEVICE displayDevice)
         {

@@ -273,9 +273,7 @@ namespace ZenreLia
         /// <returns></returns>
         public bool IsSupportVcp(byte bVcp, UInt32 unValue)
         {
-            var bRes = this.isSupVcp(bVcp, unValue);
-
-            return bRes;
+            return this.isSupVcp(bVcp, unValue);
         }
 
         /// <summary>
@@ -286,9 +284,7 @@ namespace ZenreLia
         /// <returns></returns>
         public bool IsSupportSetPageVcp(UInt16 usPage, byte bVcp, UInt32 unValue)
         {
-            var bRes = this.isSupSetPageVcp(usPage, bVcp, unValue);
-
-            return bRes;
+            return this.isSupSetPageVcp(usPage, bVcp, unValue);
         }
 
         /// <summary>
@@ -299,9 +295,7 @@ namespace ZenreLia
         /// <returns></returns>
         public bool IsSupportGetPageVcp(UInt16 usPage, byte bVcp)
         {
-            var bRes = this.isSupGetPageVcp(usPage, bVcp);
-
-            return bRes;
+            return this.isSupGetPageVcp(usPage, bVcp);
         }
 
         /// <summary>
@@ -1082,7 +1076,7 @@ namespace ZenreLia
         {
             var bRes = false;
 
-            byte bTmpLenghVcp = 0;//page vcpコードPL
+            byte bTmpLengthVcp = 0;//page vcpコードPL
             byte bTmpSetVcp = 0;//page vcpコードSET
             byte bTmpGetVcp = 0;//page vcpコードGET
 
@@ -1097,28 +1091,28 @@ namespace ZenreLia
                         {
                             case 0xE2:
                                 {
-                                    bTmpLenghVcp = 0xE2;
+                                    bTmpLengthVcp = 0xE2;
                                     bTmpSetVcp = 0xE3;
                                     bTmpGetVcp = 0xE4;
                                 }
                                 break;
                             case 0xE5:
                                 {
-                                    bTmpLenghVcp = 0xE5;
+                                    bTmpLengthVcp = 0xE5;
                                     bTmpSetVcp = 0xE6;
                                     bTmpGetVcp = 0xE7;
                                 }
                                 break;
                             case 0xE8:
                                 {
-                                    bTmpLenghVcp = 0xE8;
+                                    bTmpLengthVcp = 0xE8;
                                     bTmpSetVcp = 0xE9;
                                     bTmpGetVcp = 0xEA;
                                 }
                                 break;
                             case 0xEB:
                                 {
-                                    bTmpLenghVcp = 0xEB;
+                                    bTmpLengthVcp = 0xEB;
                                     bTmpSetVcp = 0xEC;
                                     bTmpGetVcp = 0xED;
                                 }
@@ -1144,7 +1138,7 @@ namespace ZenreLia
             {
                 bTmpRes = true;
             }
-            else if (this.isSupGetPageVcp(usPageCode, bTmpLenghVcp) &&
+            else if (this.isSupGetPageVcp(usPageCode, bTmpLengthVcp) &&
                 this.isSupGetPageVcp(usPageCode, bTmpSetVcp) &&
                 this.isSupGetPageVcp(usPageCode, bTmpGetVcp))
             {
@@ -1183,7 +1177,7 @@ namespace ZenreLia
                             UInt32 uiMax = 0;
                             // The length code must report a nonzero length and a nonzero max;
                             // otherwise this attempt yields nothing.
-                            if (LibDdcci.getValue(this.m_hPhsMon, usPageCode, bTmpLenghVcp, ref uiLength, ref uiMax) && uiLength > 0 && uiMax > 0)
+                            if (LibDdcci.getValue(this.m_hPhsMon, usPageCode, bTmpLengthVcp, ref uiLength, ref uiMax) && uiLength > 0 && uiMax > 0)
                             {
                                 UInt32 uiSetVal = 0;
                                 if (LibDdcci.setValue(this.m_hPhsMon, usPageCode, bTmpSetVcp, uiSetVal, true))

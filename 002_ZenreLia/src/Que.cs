@@ -608,7 +608,7 @@ namespace ZenreLia
             {
                 int nResult;
                 bool bLocalRet = Content.m_inst.m_pc.getMonInfo(out nResult);
-                if (nResult == 0)
+                if (nResult == OpeMonInfo.SUCCESS)
                 {
                     if (bLocalRet == true)
                     {
@@ -1367,7 +1367,7 @@ namespace ZenreLia
                     int nTimeout = Content.m_inst.m_confData.m_nMonProcWaitTimeout;
 
                     int nResult = OpeMonProc.OperationMonitor(opeMonInfo, nTimeout);
-                    if (nResult == 0)
+                    if (nResult == OpeMonInfo.SUCCESS)
                     {
                         OpeMonInfo resultOpeMonInfo = OpeMonProc.DeserializeParam();
                         ret = resultOpeMonInfo.m_targetMon.m_bSuccess;

@@ -197,9 +197,9 @@ namespace ZenreLia
 		public bool getMonInfo(out int exitCode)
 		{
 			bool bRet = false;
-			// Stays 1 unless the monitor process returns, so callers see a non-zero code when
-			// setup or the call throws.
-			exitCode = 1;
+			// Stays NO_SET (1) unless the monitor process returns, so callers see a non-zero code
+			// when setup or the call throws.
+			exitCode = OpeMonInfo.NO_SET;
 			try
 			{
 
@@ -212,7 +212,7 @@ namespace ZenreLia
 				exitCode = OpeMonProc.OperationMonitor(opeMonInfo, monTimeout);
 
 
-				if (exitCode == 0)
+				if (exitCode == OpeMonInfo.SUCCESS)
 				{
 					OpeMonInfo resultOpeMonInfo = OpeMonProc.DeserializeParam();
 					bRet = resultOpeMonInfo.m_targetMon.m_bSuccess;
