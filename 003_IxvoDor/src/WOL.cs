@@ -10,7 +10,7 @@ namespace IxvoDor
     public class WOL
     {
         /// <summary>Wake On Lanポート番号</summary>
-        private const int UDP_REMORT_PORT = 3700;
+        private const int UDP_REMOTE_PORT = 3700;
 
         #region マジックパケット送出関連
 
@@ -50,8 +50,7 @@ namespace IxvoDor
         /// <returns></returns>
         public static bool SendMagicPacket(byte[] physicalAddress)
         {
-            bool bState = SendMagicPacket(IPAddress.Broadcast, physicalAddress);
-            return bState;
+            return SendMagicPacket(IPAddress.Broadcast, physicalAddress);
         }
 
 
@@ -88,10 +87,10 @@ namespace IxvoDor
                 // Broadcasting must be enabled on the socket, or sending to a broadcast address
                 // fails.
                 client.EnableBroadcast = true;
-                IPEndPoint remort = new IPEndPoint(broad, UDP_REMORT_PORT);
+                IPEndPoint remote = new IPEndPoint(broad, UDP_REMOTE_PORT);
                 // The stream position equals the number of bytes written, so exactly the 102-byte
                 // packet is sent.
-                client.Send(ms.ToArray(), (int)ms.Position, remort);
+                client.Send(ms.ToArray(), (int)ms.Position, remote);
                 client.Close();
 
                 bState = true;
