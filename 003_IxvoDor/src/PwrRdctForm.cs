@@ -134,7 +134,7 @@ namespace IxvoDor {
                 // entries.
                 string strROM = m_strPeriodMax;
                 do {
-                    lstStrDispMonth.Add(convMouthDb2Disp(strROM));
+                    lstStrDispMonth.Add(convMonthDb2Disp(strROM));
                     DateTime dtROM = new DateTime(int.Parse(strROM.Substring(0, 4))
                                                 , int.Parse(strROM.Substring(5, 2))
                                                 , 1);
@@ -398,8 +398,8 @@ namespace IxvoDor {
 
             // The combo boxes hold display strings. They are converted back to "yyyy-MM" for the
             // query.
-            m_strPeriodSelMin = convMouthDisp2Db(periodMinComboBox.Items[periodMinComboBox.SelectedIndex].ToString());
-            m_strPeriodSelMax = convMouthDisp2Db(periodMaxComboBox.Items[periodMaxComboBox.SelectedIndex].ToString());
+            m_strPeriodSelMin = convMonthDisp2Db(periodMinComboBox.Items[periodMinComboBox.SelectedIndex].ToString());
+            m_strPeriodSelMax = convMonthDisp2Db(periodMaxComboBox.Items[periodMaxComboBox.SelectedIndex].ToString());
 
             for (int nROM = 0; nROM < pwrRdctListView.Items.Count; nROM++) {
                 string strPwrRdct = Resources.strUnSupported;
@@ -428,12 +428,12 @@ namespace IxvoDor {
                         if (utmmData.m_nLastTime > utmmData.m_nStartTime) {
 
                             // 稼働時間は使用時間を超えないように
-                            double dWrkTime = (double)(utmmData.m_nWorkingTime * utmmData.m_nCountDay);
+                            double dWrkTime = utmmData.m_nWorkingTime * utmmData.m_nCountDay;
                             // The usage span is weighted by brightness: the factor is 0.43 at
                             // m_dBri 0 and 1.0 at m_dBri 1. For example, a span of 100 at m_dBri
                             // 0.5 gives 71.5, and working time 8 over 20 days gives 160.
-                            double dUsageTime = (double)((utmmData.m_nLastTime - utmmData.m_nStartTime)
-                                                             * (((double)utmmData.m_dBri * 0.57) + 0.43));
+                            double dUsageTime = (utmmData.m_nLastTime - utmmData.m_nStartTime)
+                                                             * ((utmmData.m_dBri * 0.57) + 0.43);
                             // A month whose weighted usage exceeds its working time is left out of
                             // both sums and only sets bTstNoData.
                             if (dWrkTime >= dUsageTime) {
@@ -614,8 +614,8 @@ namespace IxvoDor {
                 int nSelIdxTo = periodMaxComboBox.SelectedIndex;
 
                 if (nSelIdxFrom >= 0 && nSelIdxTo >= 0) {
-                    string strSelMonFrm = convMouthDisp2Db((string)periodMinComboBox.Items[nSelIdxFrom]);
-                    string strSelMonTo = convMouthDisp2Db((string)periodMaxComboBox.Items[nSelIdxTo]);
+                    string strSelMonFrm = convMonthDisp2Db((string)periodMinComboBox.Items[nSelIdxFrom]);
+                    string strSelMonTo = convMonthDisp2Db((string)periodMaxComboBox.Items[nSelIdxTo]);
 
                     // Show is enabled only when the end month is the same as or later than the
                     // start month.
@@ -651,8 +651,8 @@ namespace IxvoDor {
                             // 1行目：期間
                             strWriteLine = string.Format("{0},{1},{2}"
                                                         , Resources.strPeriodLabel
-                                                        , convMouthDb2Disp(m_strPeriodSelMin)
-                                                        , convMouthDb2Disp(m_strPeriodSelMax));
+                                                        , convMonthDb2Disp(m_strPeriodSelMin)
+                                                        , convMonthDb2Disp(m_strPeriodSelMax));
                             sw.WriteLine(strWriteLine);
                             // 2行目：空白
                             sw.WriteLine(string.Empty); 
@@ -708,7 +708,7 @@ namespace IxvoDor {
         /// </summary>
         /// <param name="strMonthDB"></param>
         /// <returns></returns>
-        private string convMouthDb2Disp(string strMonthDB) {
+        private string convMonthDb2Disp(string strMonthDB) {
             string strRtn = string.Empty;
             // "yyyy-MM" becomes "yyyy/MM" in Japanese and "MM/yyyy" otherwise. Input with fewer
             // than two parts gives an empty string.
@@ -733,9 +733,9 @@ namespace IxvoDor {
         /// </summary>
         /// <param name="strMonthDisp"></param>
         /// <returns></returns>
-        private string convMouthDisp2Db(string strMonthDisp) {
+        private string convMonthDisp2Db(string strMonthDisp) {
             string strRtn = string.Empty;
-            // This is the inverse of convMouthDb2Disp and must stay in step with it, since the
+            // This is the inverse of convMonthDb2Disp and must stay in step with it, since the
             // display values round-trip through both.
             string[] strArrMonth = strMonthDisp.Split('/');
             if (strArrMonth.Length >= 2) {
