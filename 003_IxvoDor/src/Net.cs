@@ -76,7 +76,7 @@ namespace IxvoDor
 				// Only the first IPv4 entry is used; IPv6 entries are skipped, and later IPv4
 				// entries are never examined.
 				if (tmpIp.AddressFamily == AddressFamily.InterNetwork) {
-					if (tmpIp.Equals(IPAddress.Loopback) || tmpIp.Equals(IPAddress.Broadcast) || tmpIp.Equals(new IPAddress(0))) {
+					if (tmpIp.Equals(IPAddress.Loopback) || tmpIp.Equals(IPAddress.Broadcast) || tmpIp.Equals(IPAddress.Any)) {
 						m_ipAds = new IPAddress(0);		// IPアドレスに0を代入（ゼロアドレス）
 					} else {
 						m_ipAds = tmpIp;

@@ -44,13 +44,11 @@ namespace IxvoDor
         /// </summary>
         private void init()
         {
-            Queue sndQueue = new Queue();
             // Queue.Synchronized makes each single call thread-safe. A check followed by a dequeue
             // is still not atomic unless the caller locks SyncRoot.
-            this.m_sndTeleMsgQueue = Queue.Synchronized(sndQueue);
+            this.m_sndTeleMsgQueue = Queue.Synchronized(new Queue());
 
-            Queue rcvQueue = new Queue();
-            this.m_rcvTeleMsgQueue = Queue.Synchronized(rcvQueue);
+            this.m_rcvTeleMsgQueue = Queue.Synchronized(new Queue());
         }
         #endregion
     }

@@ -192,19 +192,13 @@ namespace IxvoDor
 
             m_sndTransQueueList = new List<Queue>();
 
-            ArrayList sndAllTrans = new ArrayList();
-            m_sndAllTransBkList = ArrayList.Synchronized(sndAllTrans);
-            ArrayList sndOkTrans = new ArrayList();
-            m_sndOkTransBkList = ArrayList.Synchronized(sndOkTrans);
-            ArrayList sndNgTrans = new ArrayList();
-            m_sndNgTransBkList = ArrayList.Synchronized(sndNgTrans);
-            ArrayList sndrcvNgTrans = new ArrayList();
-            m_sndrcvNgTransBkList = ArrayList.Synchronized(sndrcvNgTrans);
+            m_sndAllTransBkList = ArrayList.Synchronized(new ArrayList());
+            m_sndOkTransBkList = ArrayList.Synchronized(new ArrayList());
+            m_sndNgTransBkList = ArrayList.Synchronized(new ArrayList());
+            m_sndrcvNgTransBkList = ArrayList.Synchronized(new ArrayList());
 
-            Queue rcvTrans = new Queue();
-            m_rcvTransQueue = Queue.Synchronized(rcvTrans);
-            ArrayList rcvTransBk = new ArrayList();
-            m_rcvTransBkList = ArrayList.Synchronized(rcvTransBk);
+            m_rcvTransQueue = Queue.Synchronized(new Queue());
+            m_rcvTransBkList = ArrayList.Synchronized(new ArrayList());
 
             m_tcpListener = null;
             m_rcvTcpCltList = new List<TcpClient>();
@@ -234,9 +228,7 @@ namespace IxvoDor
             m_sndTransQueueList.Clear();
             for (int i = 0; i < Content.m_inst.m_confData.m_nSendThreadNum; i++)
             {
-                Queue sndTransQueue = new Queue();
-                Queue sndTransQueueSync = Queue.Synchronized(sndTransQueue);
-                m_sndTransQueueList.Add(sndTransQueueSync);
+                m_sndTransQueueList.Add(Queue.Synchronized(new Queue()));
             }
 
             bRet = true;
