@@ -379,7 +379,7 @@ namespace BelvoTix
                                         // パースしたIPアドレスが、無効なIPアドレス場合
                                         if (ipAdrTmp.Equals(IPAddress.Loopback) == true
                                             || ipAdrTmp.Equals(IPAddress.Broadcast) == true
-                                            || ipAdrTmp.Equals(new IPAddress(0L)) == true
+                                            || ipAdrTmp.Equals(IPAddress.Any) == true
                                         )
                                         {   // ※綺麗に判定方法が見つからないため、この3個だけ...
 

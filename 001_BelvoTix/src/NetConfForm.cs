@@ -82,7 +82,7 @@ namespace BelvoTix
             ConfData confData = Content.m_inst.m_confData;
             confData.loadFile();
             svrHostTextBox.Text = (confData.m_strSvrPcName != string.Empty) ? confData.m_strSvrPcName
-                : (confData.m_svrIp.Equals(new IPAddress(0L)) ? string.Empty : confData.m_svrIp.ToString());
+                : (confData.m_svrIp.Equals(IPAddress.Any) ? string.Empty : confData.m_svrIp.ToString());
             svrPortTextBox.Text = confData.m_nSvrPort.ToString();
         }
 
@@ -92,7 +92,7 @@ namespace BelvoTix
             IPAddress ipAds = new IPAddress(0L);
             bool bIp = IPAddress.TryParse(strHost, out ipAds);
             if (strHost == string.Empty || Array.Exists(PROHIBIT_STRS, s => strHost.Contains(s))
-                || (bIp && (ipAds.Equals(IPAddress.Loopback) || ipAds.Equals(IPAddress.Broadcast) || ipAds.Equals(new IPAddress(0L)))))
+                || (bIp && (ipAds.Equals(IPAddress.Loopback) || ipAds.Equals(IPAddress.Broadcast) || ipAds.Equals(IPAddress.Any))))
             {
                 MessageBox.Show(Resources.strMsgWrongHost, Resources.strMsgTitleErr, MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
