@@ -264,7 +264,7 @@ namespace IxvoDor
             return execute(strSql, values, null);
         }
 
-        public static bool execInsertUsgeTimeTbl(ref UsagetimeMonthData data)
+        public static bool execInsertUsageTimeTbl(ref UsagetimeMonthData data)
         {
             Dictionary<string, string> values = usageValues(data);
             values["MonId"] = data.m_strMonID;

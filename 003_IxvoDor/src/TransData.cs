@@ -1236,7 +1236,7 @@ namespace IxvoDor
                     todayUsageData.m_strBri = selectItem["BriValue"];
 
                     //DB登録
-                    LibDb.execInsertUsgeTimeTbl(ref todayUsageData);
+                    LibDb.execInsertUsageTimeTbl(ref todayUsageData);
                 }
 
 
